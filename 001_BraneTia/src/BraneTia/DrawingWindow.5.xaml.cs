@@ -1,0 +1,899 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using System.Windows.Shapes;
+using System.Windows.Media.Animation;
+using System.Windows.Ink;
+using System.Collections.ObjectModel;
+using BraneTia.Resources.Icons.FontColors;
+using System.Windows.Resources;
+using System.IO;
+using System.Windows.Markup;
+using WPFDocuSharp;
+using ToolbarControlLibrary;
+
+namespace BraneTia
+{
+    /// <summary>
+    /// DrawingWindow.xaml에 대한 상호 작용 논리
+    /// </summary>
+    public partial class DrawingWindow : Window
+    {
+        internal System.Windows.Controls.CheckBox chkNaviVertFreeze;
+
+        private void shadeBlock_ManipulationInertiaStarting(object sender, ManipulationInertiaStartingEventArgs e)
+        {
+            // DesiredDeceleration is in device-independent units per squared millisecond;
+            // 960/1000000.0 equals ten inches per second squared at 96 units per inch.
+            e.TranslationBehavior = new InertiaTranslationBehavior()
+            {
+                InitialVelocity = e.InitialVelocities.LinearVelocity,
+                DesiredDeceleration = 960/1000000.0
+            };
+            // Expansion deceleration is 96*0.1, i.e. 9.6 units per squared millisecond, much
+            // stronger than translation so pinch inertia stops almost at once.
+            e.ExpansionBehavior = new InertiaExpansionBehavior()
+            {
+                InitialVelocity = e.InitialVelocities.ExpansionVelocity,
+                DesiredDeceleration = 96*0.1
+            };
+            // Marking the event handled keeps these inertia settings from being overridden by
+            // outer handlers.
+            e.Handled = true;
+        }
+        private void cmdRequestPopupMenu_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            bool bEnabled = false;
+            if (DrawingItemAdorner.SelectedItems.Count>0)
+            {
+                bEnabled = true;
+            }
+            e.CanExecute = bEnabled;
+            e.Handled = true;
+        }
+        private void cmdRequestPopupMenu_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            ctxMenuItemEdit.Placement = System.Windows.Controls.Primitives.PlacementMode.Mouse;
+            ctxMenuItemEdit.IsOpen = true;
+        }
+
+        private void cmdbEditCmdClone_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            e.Handled = true;
+            if (this.IsDesktopMode)
+            {
+                e.CanExecute = false;
+                return;
+            }
+            if (DrawingItemAdorner.SelectedItems.Count == 0)
+            {
+                e.CanExecute = false;
+                return;
+            }
+            e.CanExecute = true;
+        }
+        private void cmdbEditCmdClone_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            StrokeCollection scSel = new StrokeCollection();
+            List<UIElement> uiSel = new List<UIElement>();
+            foreach (DrawingItemAdorner adorner in DrawingItemAdorner.SelectedItems)
+            {
+                if (adorner.AdornedItem is StrokeCollection)
+                {
+                    StrokeCollection strokes = ((StrokeCollection)adorner.AdornedItem).Clone();
+                    // The cloned strokes are placed over the originals; only the copies end up
+                    // selected.
+                    this.curDcan.Strokes.Add(strokes);
+                    scSel.Add(strokes);
+                }
+                else
+                {
+                    FrameworkElement adornedItem = adorner.AdornedItem as FrameworkElement;
+                    // Round-tripping through XAML yields a new element tree, but event handlers
+                    // and non-serializable state are not carried over.
+                    string strFwWorS = XamlWriter.Save(adornedItem);
+                    FrameworkElement newFE = (FrameworkElement)XamlReader.Parse(strFwWorS);
+                    ((ItemDesc)newFE.Tag).SetTarget(newFE);
+
+                    this.canvas.Children.Add(newFE);
+                    uiSel.Add(newFE);
+                }
+            }
+            ReadOnlyCollection<UIElement> roc = new ReadOnlyCollection<UIElement>(uiSel);
+            // Selecting the clones replaces the old selection, so later commands act on the
+            // copies.
+            canvas.Select(scSel, roc);
+            if (canvas.IsModified == false)
+            {
+                canvas.IsModified = true;
+            }
+        }
+
+        private void cmdbEditCmdMoveToFront_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            e.Handled = true;
+            if (this.IsDesktopMode)
+            {
+                e.CanExecute = false;
+                return;
+            }
+
+            if (DrawingItemAdorner.SelectedItems.Count == 0)
+            {
+                e.CanExecute = false;
+                return;
+            }
+            e.CanExecute = true;
+        }
+
+        private void cmdbEditCmdMoveToFront_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            foreach (DrawingItemAdorner adorner in DrawingItemAdorner.SelectedItems)
+            {
+                if (adorner.AdornedItem is StrokeCollection)
+                {
+                    continue;
+                }
+                FrameworkElement adornedItem = adorner.AdornedItem as FrameworkElement;
+                
+                this.BringToFront(adornedItem);
+
+            }
+        }
+
+        private void cmdbEditCmdMoveToBottom_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            e.Handled = true;
+            if (this.IsDesktopMode)
+            {
+                e.CanExecute = false;
+                return;
+            }
+            if (DrawingItemAdorner.SelectedItems.Count == 0)
+            {
+                e.CanExecute = false;
+                return;
+            }
+            e.CanExecute = true;
+        }
+
+        private void cmdbEditCmdMoveToBottom_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            foreach (DrawingItemAdorner adorner in DrawingItemAdorner.SelectedItems)
+            {
+                if (adorner.AdornedItem is StrokeCollection)
+                {
+                    continue;
+                }
+                FrameworkElement adornedItem = adorner.AdornedItem as FrameworkElement;
+                this.SendToBack(adornedItem);
+
+            }
+        }
+
+        private void cmdbEditCmdMoveForward_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            e.Handled = true;
+            if (this.IsDesktopMode)
+            {
+                e.CanExecute = false;
+                return;
+            }
+            if (DrawingItemAdorner.SelectedItems.Count == 0)
+            {
+                e.CanExecute = false;
+                return;
+            }
+            e.CanExecute = true;
+        }
+
+        private void cmdbEditCmdMoveForward_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            List<UIElement> items = new List<UIElement>();
+            foreach (DrawingItemAdorner adorner in DrawingItemAdorner.SelectedItems)
+            {
+                if (adorner.AdornedItem is StrokeCollection)
+                {
+                    continue;
+                }
+                FrameworkElement adornedItem = adorner.AdornedItem as FrameworkElement;
+                items.Add(adornedItem);
+            }
+            // Each item moves up one slot in the Children order; an item already last stays put.
+            for (int i = 0; i < items.Count; ++i)
+            {
+                UIElement ui = items[i];
+                // Items are processed in selection order, so two adjacent selected items may swap
+                // rather than both move up.
+                int z = this.canvas.Children.IndexOf(ui);
+                if (z != this.canvas.Children.Count - 1)
+                {
+                    this.canvas.Children.Remove(ui);
+                    this.canvas.Children.Insert(z + 1, ui);
+                }
+            }
+            // Children order is the source of truth here, and adjustZIndex brings ZIndex values
+            // back in line with it.
+            this.adjustZIndex();
+        }
+
+        private void cmdbEditCmdMoveBackward_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            e.Handled = true;
+            if (this.IsDesktopMode)
+            {
+                e.CanExecute = false;
+                return;
+            }
+            if (DrawingItemAdorner.SelectedItems.Count == 0)
+            {
+                e.CanExecute = false;
+                return;
+            }
+            e.CanExecute = true;
+        }
+
+        private void cmdbEditCmdMoveBackward_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            List<UIElement> items = new List<UIElement>();
+            foreach (DrawingItemAdorner adorner in DrawingItemAdorner.SelectedItems)
+            {
+                if (adorner.AdornedItem is StrokeCollection)
+                {
+                    continue;
+                }
+                FrameworkElement adornedItem = adorner.AdornedItem as FrameworkElement;
+                items.Add(adornedItem);
+            }
+            for (int i = 0; i < items.Count; ++i)
+            {
+                UIElement ui = items[i];
+                int z = this.canvas.Children.IndexOf(ui);
+                // An item at index 0 is already at the bottom and is left alone.
+                if (z != 0)
+                {
+                    this.canvas.Children.Remove(ui);
+                    this.canvas.Children.Insert(z - 1, ui);
+                }
+            }
+            this.adjustZIndex();
+        }
+
+        private void cmdbEditCmdDelete_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            e.Handled = true;
+            if (this.IsDesktopMode)
+            {
+                e.CanExecute = false;
+                return;
+            }
+            if (DrawingItemAdorner.SelectedItems.Count == 0)
+            {
+                e.CanExecute = false;
+                return;
+            }
+            e.CanExecute = true;
+        }
+
+        private void cmdbEditCmdDelete_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            this.curDcan.RemoveSelectedItem();
+        }
+
+        private void cmdbEditCmdFlipHorizontally_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            e.Handled = true;
+            if (this.IsDesktopMode)
+            {
+                e.CanExecute = false;
+                return;
+            }
+            if (DrawingItemAdorner.SelectedItems.Count == 0)
+            {
+                e.CanExecute = false;
+                return;
+            }
+            e.CanExecute = true;
+        }
+
+        private void cmdbEditCmdFlipHorizontally_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            foreach (DrawingItemAdorner adorner in DrawingItemAdorner.SelectedItems)
+            {
+                if (adorner.AdornedItem is StrokeCollection)
+                {
+                    StrokeCollection strokes = adorner.AdornedItem as StrokeCollection;
+                    
+
+                    Matrix transform = new Matrix();
+                    // Strokes are mirrored around the adorner's rotate center so the selection
+                    // keeps its place on the canvas.
+                    transform.ScaleAt(-1.0, +1.0, adorner.RotateCenter.X,adorner.RotateCenter.Y);
+
+
+                    // The second argument also transforms the stylus tip shape, so pen strokes
+                    // mirror along with their points.
+                    strokes.Transform(transform, true);
+                }
+                else
+                {
+                    FrameworkElement adornedItem = adorner.AdornedItem as FrameworkElement;
+                    TransformGroup tGroup = adornedItem.RenderTransform as TransformGroup;
+                    // Framework elements must carry a TransformGroup whose fourth child is a
+                    // MatrixTransform; the flip is folded into that matrix.
+                    Matrix m = (tGroup.Children[3] as MatrixTransform).Matrix;
+
+
+                    m.Scale(-1.0, +1.0);
+                    // MatrixTransform values may be frozen, so a new transform is stored rather
+                    // than mutating the old one.
+                    tGroup.Children[3] = new MatrixTransform(m);
+                }
+            }
+            if (canvas.IsModified == false)
+            {
+                canvas.IsModified = true;
+            }
+        }
+
+        private void cmdbEditCmdFlipVerically_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            e.Handled = true;
+            if (this.IsDesktopMode)
+            {
+                e.CanExecute = false;
+                return;
+            }
+            if (DrawingItemAdorner.SelectedItems.Count == 0)
+            {
+                e.CanExecute = false;
+                return;
+            }
+            e.CanExecute = true;
+        }
+
+        private void cmdbEditCmdFlipVerically_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            foreach (DrawingItemAdorner adorner in DrawingItemAdorner.SelectedItems)
+            {
+                if (adorner.AdornedItem is StrokeCollection)
+                {
+                    StrokeCollection strokes = adorner.AdornedItem as StrokeCollection;
+                    Matrix transform = new Matrix();
+                    transform.ScaleAt(1.0, -1.0, adorner.RotateCenter.X, adorner.RotateCenter.Y);
+                    
+
+                    strokes.Transform(transform, true);
+                }
+                else
+                {
+                    FrameworkElement adornedItem = adorner.AdornedItem as FrameworkElement;
+                    TransformGroup tGroup = adornedItem.RenderTransform as TransformGroup;
+                    Matrix m = (tGroup.Children[3] as MatrixTransform).Matrix;
+
+                    m.Scale(1.0, -1.0);
+                    tGroup.Children[3] = new MatrixTransform(m);
+                }
+            }
+            if (canvas.IsModified == false)
+            {
+                canvas.IsModified = true;
+            }
+        }
+
+        private void cmdbEditCmdSelectCanvas_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            e.Handled = true;
+            if (this.IsDesktopMode)
+            {
+                e.CanExecute = false;
+                return;
+            }
+            e.CanExecute = true;
+        }
+
+        private void cmdbEditCmdSelectCanvas_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            // The property grid edits the canvas through a proxy, and the selection and adorners
+            // are then cleared so no item stays shown as selected.
+            this.propertyGrid1.SelectedObject = new DrawingCanvasItemProxy(this.canvas);
+            this.canvas.Select(null, null);
+            this.canvas.ClearAdornerLayer();
+        }
+
+        private void btnFtp_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            if (this.ftpForm == null)
+            {
+                this.ftpForm = new iOnFtpForm();
+                this.ftpForm.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+            }
+            // The window is disabled for the modal form's lifetime and enabled again when
+            // ShowDialog returns.
+            this.IsEnabled = false;
+            this.ftpForm.ShowDialog();
+            this.IsEnabled = true;
+        }
+
+        private void btnLadyBug_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+
+        }
+
+        private void cmdbAddNewItem_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+
+        }
+
+        private void cmdbAddNewItem_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+
+        }
+
+        private void cmdbAddNewShape_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+
+        }
+
+        private void cmdbAddNewShape_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+
+        }
+
+        public void AddNewItem(string xamlObject)
+        {
+            // ScrollViewer 내 스크롤된 위치를 고려해서 옮겨야 함
+            Point addedPoint = new Point(this.zoomView.HorizontalOffset + SystemParameters.PrimaryScreenWidth / 2,
+                                         this.zoomView.VerticalOffset + SystemParameters.PrimaryScreenHeight / 2);
+            this.canvas.AddNewItem(xamlObject, addedPoint);
+        }
+
+        private void miOpenLastDoc_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            this.pageExplorer.OpenLastFile();
+            this.ShowPageExplorer();
+        }
+
+        private void miCut_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+
+        }
+
+        private void miPaste_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+
+        }
+
+        private void miPaste2_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+
+        }
+
+        private void ftbMaximize_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            
+        }
+
+        public MenuItem[] MRUFileList
+        {
+            get
+            {
+                MenuItem[] arrMenuItems;
+                // A fresh array of menu items is built on every read, each with its own click
+                // handler.
+                arrMenuItems = new MenuItem[pageExplorer.MRUFiles.Count];
+                for (int i = 0; i<arrMenuItems.Length; i++)
+                {
+                    arrMenuItems[i] = new MenuItem();
+                    arrMenuItems[i].Header = pageExplorer.MRUFiles[i];
+                    arrMenuItems[i].Click += new RoutedEventHandler(mi_Click);
+                }
+
+                return arrMenuItems;
+            }
+        }
+
+        void mi_Click(object sender, RoutedEventArgs e)
+        {
+            // The clicked item's Header is the file path to open.
+            this.pageExplorer.OpenDocuFile((string)((MenuItem)sender).Header);
+            ShowPageExplorer();
+        }
+
+        private void cmdbMaximize_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            bool bEnabled = false;
+            if (DrawingItemAdorner.SelectedItems.Count > 0)
+            {
+                bEnabled = true;
+            }
+            e.CanExecute = bEnabled;
+            e.Handled = true;
+        }
+
+        private void cmdbMaximize_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            foreach (DrawingItemAdorner adorner in DrawingItemAdorner.SelectedItems)
+            {
+                if (adorner.AdornedItem is FrameworkElement)
+                {
+                    Rect rect = new Rect(
+                        this.zoomView.HorizontalOffset,
+                        this.zoomView.VerticalOffset,
+                        SystemParameters.PrimaryScreenWidth,
+                        SystemParameters.PrimaryScreenHeight);
+                    // Each selected item toggles its own maximized state, sized to the visible
+                    // screen area at the current scroll offset.
+                    adorner.Maximize(rect, (adorner.IsMaximized ? false : true));
+                }
+            }
+            // The icon is chosen from the toggle state after the command ran, so it shows the
+            // action the next click will take.
+            if (this.ftbMaximize.IsChecked.Value)
+            {
+                this.ftbMaximize.Icon = this.FindResource("imgSizeNormal") as ImageSource;
+            }
+            else
+            {
+                this.ftbMaximize.Icon = this.FindResource("imgSizeMax") as ImageSource;
+            }
+        }
+
+        private void miMaximize2_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            this.cmdbMaximize.Command.Execute(null);
+        }
+
+
+        private void themeColorGallery_SelectedColorChanged(object sender, System.Windows.RoutedEventArgs e)
+        {
+            if (this.curDcan == null)
+            {
+                return;
+            }
+            // A null color means no gallery choice, and nothing changes.
+            if (this.themeColorGallery.SelectedColor == null)
+            {
+                return;
+            }
+            if (canvas.AdornerRoot != null)
+            {
+                foreach (DrawingItemAdorner adorner in DrawingItemAdorner.SelectedItems)
+                {
+                    if (adorner.AdornedItem is StrokeCollection)
+                    {
+                        StrokeCollection strokes = adorner.AdornedItem as StrokeCollection; ;
+                        foreach (var item in strokes)
+                        {
+                            // Ink takes the color through DrawingAttributes; text gets a new
+                            // foreground, shapes a new stroke; other elements are left as they
+                            // are.
+                            item.DrawingAttributes.Color = this.themeColorGallery.SelectedColor.Value;
+                        }
+                        continue;
+                    }
+                    FrameworkElement fe = adorner.AdornedItem as FrameworkElement;
+                    if (fe is TextBlock)
+                    {
+                        ((TextBlock)fe).Foreground = new SolidColorBrush(this.themeColorGallery.SelectedColor.Value);
+                    }
+                    else if (fe is Shape)
+                    {
+                        ((Shape)fe).Stroke = new SolidColorBrush(this.themeColorGallery.SelectedColor.Value);
+                    }
+
+                }
+            }
+            // Every canvas switches back to ink mode with the chosen color, so picking a color
+            // also leaves selection mode.
+            foreach (var item in this.mDCans)
+            {
+                item.IsHitTestVisible = true;
+                item.EditingMode = InkCanvasEditingMode.Ink;
+                item.GetSelectedStrokes().Clear();
+                item.Cursor = System.Windows.Input.Cursors.Pen;
+                item.DefaultDrawingAttributes.StylusTip = StylusTip.Ellipse;
+                item.DefaultDrawingAttributes.Color = this.themeColorGallery.SelectedColor.Value;
+            }
+
+            if (this.btnMode.IsChecked.Value)
+            {
+                this.btnMode.IsChecked = false;
+            }
+        }
+
+        private void rbPenSizeShotcut_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            Grid g = ((RadioButton)sender).Content as Grid;
+            // The pen size is read from the width of the first ellipse in the button's content
+            // grid, so that layout must be kept.
+            double size = ((Ellipse)g.Children[0]).Width;
+            if (canvas.AdornerRoot != null)
+            {
+                foreach (DrawingItemAdorner adorner in DrawingItemAdorner.SelectedItems)
+                {
+                    if (adorner.AdornedItem is StrokeCollection)
+                    {
+                        StrokeCollection strokes = adorner.AdornedItem as StrokeCollection; ;
+                        foreach (var item in strokes)
+                        {
+                            item.DrawingAttributes.Width = size;
+                            item.DrawingAttributes.Height = size;
+                        }
+                        continue;
+                    }
+                    FrameworkElement fe = adorner.AdornedItem as FrameworkElement;
+                    if (fe is TextBlock)
+                    {
+                        ((TextBlock)fe).FontSize = size;
+                    }
+                    else if (fe is Shape)
+                    {
+                        ((Shape)fe).StrokeThickness = size;
+                    }
+
+                }
+            }
+            foreach (var item in this.mDCans)
+            {
+                item.DefaultDrawingAttributes.Width = size;
+                item.DefaultDrawingAttributes.Height = size;
+            }
+
+            this.btnMode.IsChecked = false;
+        }
+
+        private void buttonFontColor_DropDownOpened(object sender, EventArgs e)
+        {
+
+        }
+
+        private void tbarNavigator_Opened(object sender, EventArgs e)
+        {
+            // While the navigator is open, canvas manipulation is on and the main toolbar is off;
+            // closing it restores both and saves the freeze settings.
+            this.tbEditMode.IsChecked = true;
+            this.chkNaviObjectEdit.IsChecked = false;
+            this.curDcan.IsManipulationEnabled = true;
+
+            this.chkNaviHorizFreeze.IsChecked = AppConfig.CanvasHorizSizeFreeze;
+            this.chkNaviVertFreeze.IsChecked = AppConfig.CanvasVertSizeFreeze;
+
+            this.chkNaviObjectEdit.IsChecked = false;
+
+            this.tbarMain.IsEnabled = false;
+        }
+
+        private void curDcan_MouseMove(object sender, System.Windows.Input.MouseEventArgs e)
+        {
+            // Panning by right-drag works only between a right button press, which records the
+            // start point and scroll offset, and its release, which clears them.
+            if (e.RightButton == MouseButtonState.Pressed && this.dragStartPoint != null)
+            {
+                Point ptNow = e.GetPosition(this);
+                // The scroll offset moves by the pointer delta from the start point, e.g. start
+                // offset 100 and a 30 unit drag gives offset 130.
+                this.zoomView.ScrollToHorizontalOffset(this.dragStartOffset.X + (ptNow.X - this.dragStartPoint.Value.X));
+                this.zoomView.ScrollToVerticalOffset(this.dragStartOffset.Y + (ptNow.Y - this.dragStartPoint.Value.Y));
+
+            }
+        }
+
+        private void curDcan_MouseRightButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            this.dragStartPoint = null;
+        }
+
+        private void curDcan_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            this.dragStartPoint = e.GetPosition(this);
+            dragStartOffset = new Point(this.zoomView.HorizontalOffset, this.zoomView.VerticalOffset);
+        }
+
+        private void tbarNavigator_Closed(object sender, EventArgs e)
+        {
+            this.tbEditMode.IsChecked = false;
+            this.tbarMain.IsEnabled = true;
+            this.chkNaviObjectEdit.IsChecked = true;
+
+
+
+            this.curDcan.IsManipulationEnabled = false;
+
+            AppConfig.CanvasHorizSizeFreeze = this.chkNaviHorizFreeze.IsChecked.Value;
+            AppConfig.CanvasVertSizeFreeze = this.chkNaviVertFreeze.IsChecked.Value;
+        }
+
+        private void chkNaviObjectEdit_Checked(object sender, RoutedEventArgs e)
+        {
+            this.curDcan.IsManipulationEnabled = false;
+        }
+
+        private void chkNaviObjectEdit_Unchecked(object sender, RoutedEventArgs e)
+        {
+            this.curDcan.IsManipulationEnabled = true;
+        }
+
+        private void chkNaviHorizFreeze_Checked(object sender, RoutedEventArgs e)
+        {
+            AppConfig.CanvasHorizSizeFreeze = true;
+        }
+
+        private void chkNaviHorizFreeze_Unchecked(object sender, RoutedEventArgs e)
+        {
+            AppConfig.CanvasHorizSizeFreeze = false;
+        }
+
+        private void chkNaviVertFreeze_Checked(object sender, RoutedEventArgs e)
+        {
+            AppConfig.CanvasVertSizeFreeze = true;
+        }
+
+        private void chkNaviVertFreeze_Unchecked(object sender, RoutedEventArgs e)
+        {
+            AppConfig.CanvasVertSizeFreeze = false;
+        }
+
+        private void cmdbDirectEventSet_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = true;
+            e.Handled = true;
+        }
+
+        private void cmdbDirectEventSet_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            // Returning early when already in None keeps mOldEditingMode from being overwritten
+            // with None, so unset can still restore the earlier mode.
+            if (this.canvas.EditingMode == InkCanvasEditingMode.None)
+            {
+                return;
+            }
+            this.mOldEditingMode = this.canvas.EditingMode;
+            this.tbEditMode.IsChecked = false;
+            this.canvas.ClearAdornerLayer();
+            this.canvas.EditingMode = InkCanvasEditingMode.None;
+        }
+
+        private void cmdbDirectEventUnset_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = true;
+            e.Handled = true;
+        }
+
+        private void cmdbDirectEventUnset_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            this.canvas.EditingMode = this.mOldEditingMode;
+        }
+
+        private void miExportToVirtualPrinter_Click(object sender, RoutedEventArgs e)
+        {
+            this.pageExplorer.PrintPages();
+        }
+
+        private void miExportToXps_Click(object sender, RoutedEventArgs e)
+        {
+            this.pageExplorer.ExportToXps();
+        }
+
+        private void miExportToJpg_Click(object sender, RoutedEventArgs e)
+        {
+            this.pageExplorer.ExportToJpeg();
+        }
+
+        private void miExportToPng_Click(object sender, RoutedEventArgs e)
+        {
+            this.pageExplorer.ExportToPng();
+        }
+
+        private void miExportToGif_Click(object sender, RoutedEventArgs e)
+        {
+            this.pageExplorer.ExportToGif();
+        }
+
+        private void miExportToBmp_Click(object sender, RoutedEventArgs e)
+        {
+            this.pageExplorer.ExportToBmp();
+        }
+
+        private void miExportToTiff_Click(object sender, RoutedEventArgs e)
+        {
+            this.pageExplorer.ExportToTiff();
+        }
+
+        private void miExportToPdf_Click(object sender, RoutedEventArgs e)
+        {
+            this.pageExplorer.ExportToPdf();
+        }
+
+
+        public void ChangeToolbarPenColorIconTo(System.Windows.Media.Color c)
+        {
+            themeColorGallery.SelectedColor = c;
+            System.Windows.Shapes.Path p = (System.Windows.Shapes.Path)((Grid)this.btnSelectPen.LargeIcon).Children[1];
+            p.Stroke = new SolidColorBrush(c);
+        }
+
+        public string CaptureVideoToImage(FrameworkElement target)
+        {
+            string savePath = AppConfig.DataRootPath + "\\" + pageExplorer.PageDocuFileSubFolder;
+            if (!Directory.Exists(savePath))
+            {
+                Directory.CreateDirectory(savePath);
+            }
+            DateTime now = System.DateTime.Now;
+            // Year, month, day and the time parts are written without zero padding, so different
+            // moments can give the same digits; the appended TimeOfDay milliseconds keep names
+            // apart within a day.
+            string uniqueIdentifierUsingDateTime = savePath + "\\icon_" +
+                                                    string.Format(@"{0}{1}{2}_{3}{4}{5}_{6}",
+                                                    now.Year, now.Month, now.Day,
+                                                    now.Hour, now.Minute, now.Second, now.Millisecond)
+                                                    + "_"
+                                                    + System.DateTime.Now.TimeOfDay.TotalMilliseconds.ToString() + ".jpg";
+
+            // The variable names are crossed: actualHeight holds ActualWidth and actualWidth holds
+            // ActualHeight, and the bitmap constructor takes pixel width first, so the rendered
+            // size follows the element's width by height.
+            double actualHeight = target.ActualWidth;
+            double actualWidth = target.ActualHeight;
+            // With both factors at 1, scale is 1 and the bitmap size equals the element's layout
+            // size, e.g. a 640 by 480 element gives a 640 by 480 bitmap.
+            double dpiX = 1;
+            double dpiY = 1;
+            double scale = (dpiX > dpiY) ? dpiY : dpiX;
+            // RenderTargetBitmap treats a DPI of 0 as the default 96, so one device-independent
+            // unit maps to one pixel here.
+            RenderTargetBitmap renderTargetBitmap =
+              new RenderTargetBitmap((int)(actualHeight * scale),
+                                     (int)(actualWidth * scale),
+                                     0,0, System.Windows.Media.PixelFormats.Pbgra32);
+            // Render draws the element with its current visual state, so it has to be laid out; an
+            // element with zero ActualWidth or ActualHeight gives a zero-sized bitmap.
+            renderTargetBitmap.Render(target);
+            JpegBitmapEncoder jpeg = new JpegBitmapEncoder();
+            jpeg.Frames.Add(BitmapFrame.Create(renderTargetBitmap));
+            Stream str = File.Create(uniqueIdentifierUsingDateTime);
+            jpeg.Save(str);
+            str.Close();
+            str.Dispose();
+            // The saved file path is what gets dropped onto the canvas as an image item at the
+            // current mouse position, so the file must be written and closed before this call.
+            this.curDcan.AddDroppedItem(uniqueIdentifierUsingDateTime, "image", Mouse.GetPosition(this.curDcan));
+            return uniqueIdentifierUsingDateTime;
+        }
+
+        private void cmdbVideoCapture_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
+        {
+            if (curDcan == null)
+            {
+                e.CanExecute = false;
+                return;
+            }
+            if (DrawingItemAdorner.SelectedItems.Count == 0)
+            {
+                e.CanExecute = false;
+                return;
+            }
+            // Only the first selected item decides whether capture is offered.
+            DrawingItemAdorner adorner = DrawingItemAdorner.SelectedItems[0] as DrawingItemAdorner;
+            e.CanExecute = (adorner.AdornedItem is VideoCapureUC) ? true : false;
+        }
+
+        private void cmdbVideoCapture_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            DrawingItemAdorner adorner = DrawingItemAdorner.SelectedItems[0] as DrawingItemAdorner;
+            if (adorner.AdornedItem is VideoCapureUC)
+            {
+                VideoCapureUC vc = adorner.AdornedItem as VideoCapureUC;
+                this.CaptureVideoToImage(vc.VideoLayer.VideoCaptureLayer);
+            }
+        }
+    }
+
+}
