@@ -267,6 +267,7 @@ namespace BraneTia
             this.Rename.Size = new System.Drawing.Size(61, 23);
             this.Rename.TabIndex = 21;
             this.Rename.Text = "Rename";
+            this.Rename.Click += new System.EventHandler(this.Rename_Click);
             // 
             // CreateRemoteFile
             // 
@@ -276,6 +277,7 @@ namespace BraneTia
             this.CreateRemoteFile.Size = new System.Drawing.Size(64, 23);
             this.CreateRemoteFile.TabIndex = 20;
             this.CreateRemoteFile.Text = "Create File";
+            this.CreateRemoteFile.Click += new System.EventHandler(this.CreateRemoteFile_Click);
             // 
             // DeleteRemote
             // 
@@ -285,6 +287,7 @@ namespace BraneTia
             this.DeleteRemote.Size = new System.Drawing.Size(72, 22);
             this.DeleteRemote.TabIndex = 19;
             this.DeleteRemote.Text = "Delete";
+            this.DeleteRemote.Click += new System.EventHandler(this.DeleteRemote_Click);
             // 
             // listViewRemote
             // 
