@@ -2,15 +2,12 @@ namespace BraneTia
 {
 	using System.Runtime;
 
-	using WMEncoderLib;
 	using System.Drawing.Design;
-	using kcommon;
 	using System.Windows;
 	using System.Windows.Ink;
 	using System.Windows.Input;
 	using System.Windows.Controls;
 
-	using ColorPicker;
 
 	using UtilsLib;
 	using SomeTools.Utils;

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using WPFDocuSharp;
 using Microsoft.Win32;
 
 namespace BraneTia

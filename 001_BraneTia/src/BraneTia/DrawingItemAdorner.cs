@@ -11,7 +11,6 @@ namespace BraneTia
     using System.Windows.Shapes;
     using System.Windows.Threading;
     
-    using ColorPicker;
     using ToolbarControlLibrary;
     using System.Windows.Ink;
 

@@ -18,7 +18,6 @@ namespace BraneTia
     using System.Windows.Xps.Packaging;
     using System.Xml;
     using WpfPropertyGrid;
-    using IAWinFX.Pens;
     using UtilsLib.Framework;
     using System.Linq;
 

@@ -12,8 +12,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Windows.Media.Imaging;
 using Path = System.Windows.Shapes.Path;
-using TrnsparentOverlay.Multimedia;
-using kcommon;
 
 
 namespace BraneTia

@@ -11,11 +11,9 @@ using System.Windows.Shapes;
 using System.Windows.Media.Animation;
 using System.Windows.Ink;
 using System.Collections.ObjectModel;
-using BraneTia.Resources.Icons.FontColors;
 using System.Windows.Resources;
 using System.IO;
 using System.Windows.Markup;
-using WPFDocuSharp;
 using ToolbarControlLibrary;
 
 namespace BraneTia

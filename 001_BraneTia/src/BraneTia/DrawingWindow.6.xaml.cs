@@ -7,7 +7,6 @@ using System.Windows.Interop;  // for WndProc
 using System.Windows.Media;
 using System.Windows.Ink;
 
-using utilslib;
 
 namespace BraneTia
 {

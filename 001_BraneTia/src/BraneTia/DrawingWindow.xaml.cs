@@ -10,11 +10,8 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Shapes;
 
 using System.Collections.ObjectModel;
-using AIHACLASSES;
 using System.ComponentModel;
-using UtilsDll;
 using System.Printing;
-using CmdProcessor;
 using Localization;
 using WpfPropertyGrid;
 using WPFTaskbarNotifier;
@@ -22,10 +19,7 @@ using ToolbarControlLibrary;
 using System.Windows.Threading;
 
 using System.Diagnostics;
-using BraneTia.Class;
-using System.ComponentModel.Composition; 
 using Fluent;
-using IACSharp.Streaming;
 using System.Runtime.InteropServices;
 
 namespace BraneTia

@@ -1,0 +1,48 @@
+// Stand-in for the Windows Media Encoder 9 interop assembly (WMEncoderLib), a Windows component these
+// machines lack: only the types and members EduPen7's ConfigWindow uses. Creating the encoder fails as a
+// COM class that is not registered does, so the caller's own error path runs.
+using System.Runtime.InteropServices;
+
+namespace WMEncoderLib
+{
+    public enum WMENC_SOURCE_TYPE
+    {
+        WMENC_AUDIO = 1
+    }
+
+    public interface IWMEncPluginInfo
+    {
+        string SchemeType { get; }
+        bool Resources { get; }
+        int Count { get; }
+        WMENC_SOURCE_TYPE MediaType { get; }
+        string Item(int index);
+    }
+
+    public interface IWMEncSourcePluginInfoManager
+    {
+        int Count { get; }
+        IWMEncPluginInfo Item(int index);
+    }
+
+    public class WMEncoder
+    {
+        // REGDB_E_CLASSNOTREG
+        private const int ClassNotRegistered = unchecked((int)0x80040154);
+
+        public WMEncoder()
+        {
+            throw NotInstalled();
+        }
+
+        public IWMEncSourcePluginInfoManager SourcePluginInfoManager
+        {
+            get { throw NotInstalled(); }
+        }
+
+        private static COMException NotInstalled()
+        {
+            return new COMException("Windows Media Encoder is not installed.", ClassNotRegistered);
+        }
+    }
+}
