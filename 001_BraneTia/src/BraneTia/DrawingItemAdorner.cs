@@ -38,12 +38,6 @@ namespace BraneTia
 
         Color[] themeColors = { Colors.Red, Colors.Green, Colors.Blue, Colors.White, Colors.Black,
                                   Colors.Purple, Colors.Aqua, Colors.Azure, Colors.BlueViolet, Colors.Crimson };
-
-        static DrawingItemAdorner()
-        {
-            // The frame's template is DrawingItemAdorner's style in Themes/Generic.xaml.
-            DefaultStyleKeyProperty.OverrideMetadata(typeof(DrawingItemAdorner), new FrameworkPropertyMetadata(typeof(DrawingItemAdorner)));
-        }
        
         public DrawingItemAdorner(FrameworkElement ele, Point center)
         {

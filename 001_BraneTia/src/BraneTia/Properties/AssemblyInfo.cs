@@ -1,5 +1,0 @@
-using System.Windows;
-
-// The default styles of this assembly's controls (DrawingItemAdorner, SizeChrome) are in
-// Themes/Generic.xaml; there are no per-theme dictionaries.
-[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
