@@ -33,8 +33,8 @@ namespace BraneTia
                 case "toFront": bringToForward_Click(null, null); break;
                 case "toBack": sendToBackward_Click(null, null); break;
                 case "closeItem":
-                    string msg = (string)Localization.LocalizationManager.LocalizationProvider.GetValue("Request.SaveAndPgmExitMsg");
-                    string title1 = (string)Localization.LocalizationManager.LocalizationProvider.GetValue("Request.Wait");
+                    string msg = (string)global::Localization.LocalizationManager.LocalizationProvider.GetValue("Request.SaveAndPgmExitMsg");
+                    string title1 = (string)global::Localization.LocalizationManager.LocalizationProvider.GetValue("Request.Wait");
                     if (MessageBox.Show(msg, title1, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
                     {
                         if (sender.Content is DrawingCanvas)
@@ -139,9 +139,6 @@ namespace BraneTia
                 this.canvas.IsModified = true;
         }
         #endregion BraneTia08 : DrawingItem event 처리
-
-        IntPtr wkbdMsg = IntPtr.Zero;
-        IntPtr tabletMsg = IntPtr.Zero;
 
         public void DiagramDesigner_Loaded(object sender, RoutedEventArgs args)
         {
@@ -378,7 +375,7 @@ namespace BraneTia
             can.SelectionResized -= new EventHandler(canvas_SelectionResized);
             can.SelectionResizing -= new InkCanvasSelectionEditingEventHandler(canvas_SelectionResizing);
             can.SelectionMoving -= new InkCanvasSelectionEditingEventHandler(canvas_SelectionMoving);
-            can.ActiveEditingModeChanged += new RoutedEventHandler(can_ActiveEditingModeChanged);
+            can.ActiveEditingModeChanged -= new RoutedEventHandler(can_ActiveEditingModeChanged);
         }
         public void CanvasCleanup()
         {
@@ -562,7 +559,6 @@ namespace BraneTia
         {
         }
 
-        Image mTargetIcon;
         public void SetIcon(Image img)
         {
             this.mTargetIcon = img;
@@ -698,7 +694,7 @@ namespace BraneTia
                 if (e.Key == Key.Z)
                 {
                     if (this.curDcan != null)
-                        this.curDcan.Redo();
+                        this.curDcan.Undo();
                 }
                 else if (e.Key == Key.R)
                 {

@@ -782,7 +782,7 @@ namespace BraneTia
             tempshape.Stroke = ((Path)((Grid)((Button)sender).Content).Children[1]).Stroke;
         }
 
-        private void onChangeToArrowMode(object sender, RoutedEventArgs e)
+        private void onChangeToSelectMode(object sender, RoutedEventArgs e)
         {
             if (null == this.curDcan) return;
 
@@ -874,7 +874,7 @@ namespace BraneTia
                                 : MYBOARD_MODE.TRANSPARENT;
         }
 
-        private void btnTBarDockLeft_Click(object sender, RoutedEventArgs e)
+        private void btnDockToLeft_Click(object sender, RoutedEventArgs e)
         {
             double scrW = System.Windows.SystemParameters.FullPrimaryScreenWidth;
             double scrH = System.Windows.SystemParameters.FullPrimaryScreenHeight;
@@ -885,7 +885,7 @@ namespace BraneTia
             this.wpTbarMain2.Orientation = Orientation.Vertical;
         }
 
-        private void btnTBarDockRight_Click(object sender, RoutedEventArgs e)
+        private void btnDockToRight_Click(object sender, RoutedEventArgs e)
         {
             double scrW = System.Windows.SystemParameters.FullPrimaryScreenWidth;
             double scrH = System.Windows.SystemParameters.FullPrimaryScreenHeight;

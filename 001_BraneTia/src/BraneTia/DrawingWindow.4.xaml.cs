@@ -815,7 +815,7 @@ namespace BraneTia
 			pageExplorer.IsOpen = false;
 		}
 
-		private void btnAddPage_Click(object sender, RoutedEventArgs e)
+		private void btnNewPage_Click(object sender, RoutedEventArgs e)
 		{
 			// remove adorner
 			foreach (UIElement ui in canvas.Children)
@@ -831,7 +831,6 @@ namespace BraneTia
 		#endregion
 
 		#region Record 
-		private Process mRecordProc = null;
 		/// <summary>
 		/// Only one recorder process is kept. Unchecking kills it, and its Exited event then clears
 		/// the field and resets the button.
@@ -907,7 +906,7 @@ namespace BraneTia
 		/// <summary>
 		/// Shutdown follows Close, so the application still exits even if other windows stay open.
 		/// </summary>
-		private void miExit_Click(object sender, RoutedEventArgs e)
+		private void ctxMenuExit_Click(object sender, RoutedEventArgs e)
 		{
 			string exitMessage = (String)this.FindResource("Request.PgmExitMsg");
 			if (MessageBox.Show(exitMessage, "", MessageBoxButton.YesNo) == MessageBoxResult.Yes)

@@ -23,7 +23,6 @@ namespace BraneTia
     /// </summary>
     public partial class DrawingWindow : Window
     {
-        internal System.Windows.Controls.CheckBox chkNaviVertFreeze;
 
         private void shadeBlock_ManipulationInertiaStarting(object sender, ManipulationInertiaStartingEventArgs e)
         {
@@ -683,12 +682,12 @@ namespace BraneTia
             }
         }
 
-        private void curDcan_MouseRightButtonUp(object sender, MouseButtonEventArgs e)
+        private void LayoutRoot_MouseRightButtonUp(object sender, MouseButtonEventArgs e)
         {
             this.dragStartPoint = null;
         }
 
-        private void curDcan_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
+        private void LayoutRoot_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
             this.dragStartPoint = e.GetPosition(this);
             dragStartOffset = new Point(this.zoomView.HorizontalOffset, this.zoomView.VerticalOffset);

@@ -25,6 +25,11 @@ using System.Runtime.InteropServices;
 namespace BraneTia
 {
     /// <summary>
+    /// 페이지(스케줄) 저장 알림
+    /// </summary>
+    public delegate void SaveScheduleHandler(ScheduleListItem sli);
+
+    /// <summary>
     /// DrawingWindow.xaml에 대한 상호 작용 논리
     /// </summary>
     public partial class DrawingWindow : System.Windows.Window
@@ -100,15 +105,6 @@ namespace BraneTia
         // 판서모드가 언제 활성화되는지를 나타내는 enum 값
         // 자유양식 문서 등이 제공되면 ZOOM 을 제공해야 할 때가 있을텐데
         // 이럴 때는 DESKTOP 으로 설정된다.
-        enum MYBOARD_MODE
-        {
-            HIDE = 0,
-            DESKTOP,
-            IMAGE,
-            VIDEO,
-            BROWSER
-        }
-
         // 판서모드 초기값은 DESKTOP
         MYBOARD_MODE mMyboardMode = MYBOARD_MODE.DESKTOP;
 
@@ -196,6 +192,7 @@ namespace BraneTia
             pageExplorer.Closed += new EventHandler(pageExplorer_Closed);
 
             this.SizeChanged += new SizeChangedEventHandler(DrawingWindow_SizeChanged);
+            this.LayoutRoot.MouseMove += new MouseEventHandler(curDcan_MouseMove);
 
             RecordBtnUncheckHandler = new delegateRecordBtnUncheck(RecordBtnUncheckHandlerCB);
             // Touch.FrameReported is a static event, so this subscription keeps the window
@@ -518,7 +515,7 @@ namespace BraneTia
                     var adornedItem = (w.AdornedItem as FrameworkElement);
                     // The adorned element's Tag must hold an ItemDesc; any other Tag type makes
                     // this cast throw.
-                    this.propertyGrid1.SelectedObject = this.GetItemProxy(adornedItem, (ItemDesc)adornedItem.Tag);
+                    this.propertyGrid1.SelectedObject = GetItemProxy(adornedItem, (ItemDesc)adornedItem.Tag);
                 }
             }            
         }
