@@ -361,15 +361,24 @@ namespace BraneTia
 
 		private void btnImportHwp_Click(object sender, RoutedEventArgs e)
 		{
-
+			OpenFileDialog dlg = new OpenFileDialog();
+			dlg.Filter = "Hangul Documents (*.hwp)|*.hwp";
+			if (dlg.ShowDialog() == true)
+				pageExplorer.ImportDocFile(dlg.FileName);
 		}
 		private void btnImportDoc_Click(object sender, RoutedEventArgs e)
 		{
-
+			OpenFileDialog dlg = new OpenFileDialog();
+			dlg.Filter = "Word Documents (*.doc;*.docx)|*.doc;*.docx";
+			if (dlg.ShowDialog() == true)
+				pageExplorer.ImportDocFile(dlg.FileName);
 		}
 		private void btnImportPPT_Click(object sender, RoutedEventArgs e)
 		{
-
+			OpenFileDialog dlg = new OpenFileDialog();
+			dlg.Filter = "PowerPoint Presentations (*.ppt;*.pptx)|*.ppt;*.pptx";
+			if (dlg.ShowDialog() == true)
+				pageExplorer.ImportDocFile(dlg.FileName);
 		}
 		private void btnMovie_Click(object sender, RoutedEventArgs e)
 		{
