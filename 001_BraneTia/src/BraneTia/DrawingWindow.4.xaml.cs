@@ -799,7 +799,7 @@ namespace BraneTia
 			if (CurSli != null)
 				pageExplorer.SaveCanvas(CurSli, canvas);
 			else
-				pageExplorer.AddNewCanvas(canvas);
+				CurSli = pageExplorer.AddNewCanvas(canvas);
 		}
 
 		public void ShowPageExplorer()
@@ -835,7 +835,7 @@ namespace BraneTia
 				}
 			}
 
-			pageExplorer.AddNewCanvas(canvas);
+			CurSli = pageExplorer.AddNewCanvas(canvas);
 		}
 		#endregion
 
