@@ -207,6 +207,26 @@ namespace BraneTia
             else
                 docking = Dock.Left;
 
+            this.locatePositionAt(docking);
+
+            this.UseTooltipInfo(AppConfig.UseTooltipInfo);
+
+            // Application에 파라미터가 Document의 전체 경로명일 경우
+            if (App.Args.Length > 0)
+            {
+                pageExplorer.OpenDocuFile(App.Args[0]);
+                pageExplorer.IsOpen = true;
+            }
+
+            this.CurSli = pageExplorer.AddNewCanvas(this.canvas);
+        }
+
+        /// <summary>
+        /// Puts popupPositionAt half way down the screen's left or right edge, showing the arrow
+        /// image of that side.
+        /// </summary>
+        void locatePositionAt(Dock docking)
+        {
             if (docking == Dock.Left)
             {
                 Canvas.SetLeft(this.popupPositionAt, 0);
@@ -220,17 +240,6 @@ namespace BraneTia
                 this.imgPositionAtRight.Visibility = Visibility.Visible;
             }
             Canvas.SetTop(this.popupPositionAt, SystemParameters.PrimaryScreenHeight / 2 - this.popupPositionAt.Height/2);
-
-            this.UseTooltipInfo(AppConfig.UseTooltipInfo);
-
-            // Application에 파라미터가 Document의 전체 경로명일 경우
-            if (App.Args.Length > 0)
-            {
-                pageExplorer.OpenDocuFile(App.Args[0]);
-                pageExplorer.IsOpen = true;
-            }
-
-            this.CurSli = pageExplorer.AddNewCanvas(this.canvas);
         }
 
         private void DrawingWindow_Unloaded(object sender, RoutedEventArgs e)

@@ -103,6 +103,60 @@ namespace BraneTia
             ExtendCanvas(this.moveDx, this.moveDy);
         }
 
+        #region 칠판 늘리기 (navigator arrows)
+        /// <summary>
+        /// One step of a navigator arrow: the board moves by (dx, dy) under the view, a positive dx
+        /// showing more of its left side and a negative one more of its right side (dy likewise,
+        /// top and bottom). Where the view already is at the board's edge, the board grows there by
+        /// the step, up to AppConfig.CanvasMaxWidth/MaxHeight and unless that size is frozen;
+        /// growing at the left or top moves the strokes and items by the step, so they keep their
+        /// place and the new strip opens before them.
+        /// </summary>
+        private void ExtendCanvas(double dx, double dy)
+        {
+            double growX = CanvasGrowth(dx, zoomView.HorizontalOffset, zoomView.ScrollableWidth,
+                                        canvas.Width, AppConfig.CanvasMaxWidth, AppConfig.CanvasHorizSizeFreeze);
+            double growY = CanvasGrowth(dy, zoomView.VerticalOffset, zoomView.ScrollableHeight,
+                                        canvas.Height, AppConfig.CanvasMaxHeight, AppConfig.CanvasVertSizeFreeze);
+            canvas.Width += growX;
+            canvas.Height += growY;
+
+            double shiftX = (dx > 0) ? growX : 0;
+            double shiftY = (dy > 0) ? growY : 0;
+            if (shiftX != 0 || shiftY != 0)
+            {
+                Matrix shift = new Matrix();
+                shift.Translate(shiftX, shiftY);
+                canvas.Strokes.Transform(shift, false);
+                foreach (UIElement child in canvas.Children)
+                {
+                    double left = InkCanvas.GetLeft(child);
+                    double top = InkCanvas.GetTop(child);
+                    InkCanvas.SetLeft(child, (double.IsNaN(left) ? 0 : left) + shiftX);
+                    InkCanvas.SetTop(child, (double.IsNaN(top) ? 0 : top) + shiftY);
+                }
+            }
+
+            // What the growth at the left or top did not show, scrolling shows.
+            zoomView.ScrollToHorizontalOffset(zoomView.HorizontalOffset - dx + shiftX);
+            zoomView.ScrollToVerticalOffset(zoomView.VerticalOffset - dy + shiftY);
+        }
+
+        /// <summary>
+        /// Growth of the board along one axis for a step: the step's length when the view is at the
+        /// edge the step opens (offset 0 for a positive step, the end for a negative one), cut to
+        /// the maximum size; nothing when the size is frozen.
+        /// </summary>
+        private static double CanvasGrowth(double step, double offset, double scrollable,
+                                           double size, int maxSize, bool frozen)
+        {
+            bool atEdge = (step > 0) ? offset <= 0 : offset >= scrollable;
+            if (step == 0 || frozen || !atEdge)
+                return 0;
+            return Math.Max(0, Math.Min(Math.Abs(step), maxSize - size));
+        }
+        #endregion
+
         private void rndMoveLeftMousePress(object sender, MouseButtonEventArgs e)
         {
             // expand canvas to the right
@@ -241,7 +295,8 @@ namespace BraneTia
             // Pressure is honoured, so stroke width follows stylus pressure.
             dCan.DefaultDrawingAttributes.IgnorePressure = false;
             dCan.DefaultDrawingAttributes.StylusTip = StylusTip.Ellipse;
-            canvas.Children.Add(dCan);
+            // The layer sits in a DesignerItem frame: NewLayerBtn_Click and item_ControlCmd work on dCan.Parent.
+            canvas.Children.Add(new DesignerItem { Content = dCan, ControlCmd = item_ControlCmd });
             mDCans.Add(dCan);
 
             // Later tool and colour changes act on curDcan, so the newest layer becomes the
@@ -277,6 +332,20 @@ namespace BraneTia
             // Every layer gets a toggle button in wpSubBoardCtrl, created in the checked state.
             MakeLayerButton(dCan);
             return curDcan;
+        }
+
+        /// <summary>
+        /// Strokes smoothed into curves (FitToCurve) on every layer; reads the current layer's
+        /// setting.
+        /// </summary>
+        public bool SplineStrokes
+        {
+            get { return curDcan != null && curDcan.DefaultDrawingAttributes.FitToCurve; }
+            set
+            {
+                foreach (DrawingCanvas d in this.mDCans)
+                    d.DefaultDrawingAttributes.FitToCurve = value;
+            }
         }
 
         #region Replacing Move Ani with locked screen camera
@@ -901,6 +970,19 @@ namespace BraneTia
         private void btnTBarDockBottom_Click(object sender, RoutedEventArgs e)
         {
             MainToolbarDockTo(System.Windows.Controls.Dock.Bottom);
+        }
+
+        /// <summary>
+        /// Docks the main toolbar at the left end of the window's top edge (Dock.Top) or of its
+        /// bottom edge (any other side), its panels in rows. The bottom place is the one
+        /// DrawingWindow_SizeChanged keeps: the toolbar's height plus a 7-unit margin up.
+        /// </summary>
+        private void MainToolbarDockTo(Dock dock)
+        {
+            this.wpTbarMain1.Orientation = Orientation.Horizontal;
+            this.wpTbarMain2.Orientation = Orientation.Horizontal;
+            Canvas.SetLeft(this.tbarMain, 0);
+            Canvas.SetTop(this.tbarMain, (dock == Dock.Top) ? 0 : this.ActualHeight - (this.tbarMain.ActualHeight + 7));
         }
     }
 }

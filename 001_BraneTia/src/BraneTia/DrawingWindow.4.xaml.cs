@@ -79,6 +79,17 @@ namespace BraneTia
 		}
 
 		/// <summary>
+		/// Brings the main toolbar to the pointer (the touch gestures call this), kept inside the
+		/// window.
+		/// </summary>
+		private void PositionMainToolbarToMouse()
+		{
+			Point p = Mouse.GetPosition(LayoutRoot);
+			Canvas.SetLeft(tbarMain, Math.Max(0, Math.Min(p.X, LayoutRoot.ActualWidth - tbarMain.ActualWidth)));
+			Canvas.SetTop(tbarMain, Math.Max(0, Math.Min(p.Y, LayoutRoot.ActualHeight - tbarMain.ActualHeight)));
+		}
+
+		/// <summary>
 		/// Each access opens the per-user key, or creates it if missing. The point is stored as its
 		/// invariant string, and the default (300, 0) is used when no value exists. A stored string
 		/// that is not a point makes Point.Parse throw.
@@ -382,15 +393,26 @@ namespace BraneTia
 		}
 		private void btnMovie_Click(object sender, RoutedEventArgs e)
 		{
-
+			AddMediaItem("movie");
 		}
 		private void btnImage_Click(object sender, RoutedEventArgs e)
 		{
-
+			AddMediaItem("image");
 		}
 		private void btnUrlLink_Click(object sender, RoutedEventArgs e)
 		{
+			AddMediaItem("web");
+		}
 
+		/// <summary>
+		/// Adds a movie, image or web item in the middle of the view through the board's own item
+		/// creation, as a palette ImageButton of that kind does: DrawingCanvas asks for the file, or
+		/// for the address with UrlInputWindow.
+		/// </summary>
+		private void AddMediaItem(string kind)
+		{
+			tbarObjects.IsOpen = false;
+			AddNewItem(System.Windows.Markup.XamlWriter.Save(new ImageButton { Content = kind }));
 		}
 
 		private void tbarObjectsSel_Click(object sender, RoutedEventArgs e)
@@ -839,6 +861,122 @@ namespace BraneTia
 		}
 		#endregion
 
+		#region File Menu
+		private const string DocuFileFilter = "EduPen7 Document (*.ep7)|*.ep7";
+
+		/// <summary>
+		/// A new, empty document: the current one is saved first if wanted, then the new one's file
+		/// is chosen, written with no page and opened in the page panel, and a fresh board becomes
+		/// its first page. PageExplorerWindow has no "new document" member, so the empty file (the
+		/// .ep7 form: a root element without Page elements) is written here.
+		/// </summary>
+		private void miNewDoc_Click(object sender, RoutedEventArgs e)
+		{
+			MessageBoxResult answer = MessageBox.Show("Save the current document first?", "", MessageBoxButton.YesNoCancel);
+			if (answer == MessageBoxResult.Cancel)
+				return;
+			if (answer == MessageBoxResult.Yes)
+				miSave_Click(null, null);
+
+			SaveFileDialog dlg = new SaveFileDialog();
+			dlg.Title = "New document";
+			dlg.DefaultExt = ".ep7";
+			dlg.Filter = DocuFileFilter;
+			if (dlg.ShowDialog() != true)
+				return;
+
+			new System.Xml.Linq.XDocument(new System.Xml.Linq.XElement("EduPen7Document")).Save(dlg.FileName);
+			pageExplorer.OpenDocuFile(dlg.FileName);
+
+			// A fresh board, as CopyDesign makes for an empty page.
+			CanvasCleanup(canvas);
+			DrawingCanvas can = new DrawingCanvas();
+			can.Background = canvas.Background;
+			CanvasInitialize(can, null);
+			CurSli = pageExplorer.AddNewCanvas(canvas);
+			ShowPageExplorer();
+		}
+
+		private void miOpenDoc_Click(object sender, RoutedEventArgs e)
+		{
+			OpenFileDialog dlg = new OpenFileDialog();
+			dlg.DefaultExt = ".ep7";
+			dlg.Filter = DocuFileFilter;
+			if (dlg.ShowDialog() == true)
+			{
+				pageExplorer.OpenDocuFile(dlg.FileName);
+				ShowPageExplorer();
+			}
+		}
+
+		/// <summary>
+		/// The board goes into its page first, then every page into the document file; a document
+		/// never saved asks for its name.
+		/// </summary>
+		private void miSave_Click(object sender, RoutedEventArgs e)
+		{
+			btnSavePage_Click(null, null);
+			pageExplorer.SaveToFile();
+		}
+
+		/// <summary>
+		/// PageExplorerWindow has no "save as": the document is saved where it is (the file just
+		/// written heads MRUFiles), copied to the chosen name and opened from there, so later saves
+		/// go to the new file.
+		/// </summary>
+		private void miSaveAs_Click(object sender, RoutedEventArgs e)
+		{
+			SaveFileDialog dlg = new SaveFileDialog();
+			dlg.DefaultExt = ".ep7";
+			dlg.Filter = DocuFileFilter;
+			if (dlg.ShowDialog() != true)
+				return;
+
+			// The margin allows for file systems that keep the write time in 2-second steps.
+			DateTime started = DateTime.Now.AddSeconds(-2);
+			miSave_Click(null, null);
+			// Nothing written: a document never saved whose own name dialog was cancelled.
+			if (pageExplorer.MRUFiles.Count == 0 || System.IO.File.GetLastWriteTime(pageExplorer.MRUFiles[0]) < started)
+				return;
+
+			string saved = pageExplorer.MRUFiles[0];
+			if (!string.Equals(saved, dlg.FileName, StringComparison.OrdinalIgnoreCase))
+				System.IO.File.Copy(saved, dlg.FileName, true);
+			pageExplorer.OpenDocuFile(dlg.FileName);
+			ShowPageExplorer();
+		}
+
+		/// <summary>
+		/// The settings item of the program menu (the item above Exit): the settings window, as the
+		/// ShowConfigWindow command shows it.
+		/// </summary>
+		private void MenuItem_Click(object sender, RoutedEventArgs e)
+		{
+			cmdbShowConfigWindow_Executed(sender, null);
+		}
+
+		/// <summary>
+		/// Asks (Request.PgmExitMsg), saves the board into its page and leaves the rest to
+		/// prepareToCloseTimer_Tick, which stops the recorder, saves the document and shuts down a
+		/// moment later, once the message box is gone. The hardware exit key calls this too.
+		/// </summary>
+		private void btnExitPgm_Click(object sender, RoutedEventArgs e)
+		{
+			string exitMessage = (String)this.FindResource("Request.PgmExitMsg");
+			if (MessageBox.Show(exitMessage, "", MessageBoxButton.YesNo) != MessageBoxResult.Yes)
+				return;
+
+			btnSavePage_Click(null, null);
+			if (prepareToCloseTimer == null)
+			{
+				prepareToCloseTimer = new DispatcherTimer();
+				prepareToCloseTimer.Interval = TimeSpan.FromMilliseconds(300);
+				prepareToCloseTimer.Tick += new EventHandler(prepareToCloseTimer_Tick);
+				prepareToCloseTimer.Start();
+			}
+		}
+		#endregion
+
 		#region Record 
 		/// <summary>
 		/// Only one recorder process is kept. Unchecking kills it, and its Exited event then clears
@@ -935,6 +1073,18 @@ namespace BraneTia
 
         }
 		#region Top Toolbar
+
+		/// <summary>
+		/// Readies the pen palette (wpPens): its first pen becomes the current pen as a click on it
+		/// makes it (the selected-pen icon, the colour picker, every layer). ChangeToPen turns the
+		/// board transparent, so DiagramDesigner_Loaded sets the desktop mode after this.
+		/// </summary>
+		void LoadPensList()
+		{
+			Fluent.Button firstPen = wpPens.Children.OfType<Fluent.Button>().FirstOrDefault();
+			if (firstPen != null)
+				onChangePen_Click(firstPen, null);
+		}
 
 		void CopyPathProperty(Path path, Path src)
 		{

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using System.Windows.Controls;
 using System.Runtime.InteropServices;
 using System.Windows.Controls.Primitives;
@@ -532,6 +533,119 @@ namespace BraneTia
             if (!this.canvas.IsModified)
             {
                 this.canvas.IsModified = true;
+            }
+        }
+        #endregion
+
+        #region 명령 처리: 설정 창, 항상 위, 칠판 배경 이미지
+        private void cmdbShowConfigWindow_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = true;
+            e.Handled = true;
+        }
+
+        /// <summary>
+        /// One settings window is kept in mCfgWindow: it hides itself when closed and is shown
+        /// again here.
+        /// </summary>
+        private void cmdbShowConfigWindow_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (mCfgWindow == null)
+            {
+                mCfgWindow = new ConfigWindow();
+                // Owned, it stays above this window even while this one is topmost.
+                mCfgWindow.Owner = this;
+            }
+            mCfgWindow.Show();
+            mCfgWindow.Activate();
+        }
+
+        private void cmdbAlwaysTopMost_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = true;
+            e.Handled = true;
+        }
+
+        /// <summary>
+        /// As ConfigWindow's own handler: the parameter is the check box's bool, and the setting
+        /// and this window's Topmost change together.
+        /// </summary>
+        private void cmdbAlwaysTopMost_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            AppConfig.AlwaysTopMost = (bool)e.Parameter;
+            this.Topmost = (bool)e.Parameter;
+        }
+
+        private void cmdbChangeBoardBgImage_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = true;
+            e.Handled = true;
+        }
+
+        /// <summary>
+        /// The image picker (one kept in mImgSelectWindow, it hides itself when closed) lists the
+        /// Theme and Pattern pictures of the data folder. The picture chosen with OK becomes the
+        /// board's background, tiled when the picker's Tile box is checked; with
+        /// AppConfig.NewPageOnBoardBgSelect it goes on a new page.
+        /// </summary>
+        private void cmdbChangeBoardBgImage_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (mImgSelectWindow == null)
+            {
+                mImgSelectWindow = new ImageConfigWindow(AppConfig.DataRootPath);
+                mImgSelectWindow.Owner = this;
+            }
+            // OK sets SelectedImageSource and Cancel clears it, but closing the window leaves it
+            // as it was, so it starts empty.
+            mImgSelectWindow.SelectedImageSource = null;
+            mImgSelectWindow.ShowDialog();
+
+            BitmapImage picture = mImgSelectWindow.SelectedImageSource as BitmapImage;
+            if (picture == null || picture.UriSource == null)
+                return;
+
+            if (AppConfig.NewPageOnBoardBgSelect)
+                pageExplorer.SaveAndAddNewPageAndGo(CurSli, canvas);
+            ChangeBoardBgImage(picture.UriSource.LocalPath,
+                               mImgSelectWindow.cbTileMode.IsChecked == true ? TileMode.Tile : TileMode.None);
+        }
+
+        /// <summary>
+        /// The picture of the file becomes the board's background: stretched over the board with
+        /// TileMode.None, otherwise repeated at the picture's own size.
+        /// </summary>
+        void ChangeBoardBgImage(string file, TileMode mode)
+        {
+            BitmapImage picture = new BitmapImage(new Uri(file, UriKind.RelativeOrAbsolute));
+            ImageBrush brush = new ImageBrush(picture);
+            brush.TileMode = mode;
+            if (mode != TileMode.None)
+            {
+                brush.ViewportUnits = BrushMappingMode.Absolute;
+                brush.Viewport = new Rect(0, 0, picture.Width, picture.Height);
+            }
+            this.canvas.Background = brush;
+            this.canvas.IsModified = true;
+        }
+        #endregion
+
+        #region 도구 설명(툴팁) 사용
+        /// <summary>
+        /// Turns the tool tips of the toolbars and their popups on or off. ToolTipService.IsEnabled
+        /// is not inherited, so it is set on every element of the window's logical tree.
+        /// </summary>
+        public void UseTooltipInfo(bool use)
+        {
+            SetToolTipsEnabled(this, use);
+        }
+
+        private static void SetToolTipsEnabled(FrameworkElement element, bool enabled)
+        {
+            ToolTipService.SetIsEnabled(element, enabled);
+            foreach (object child in LogicalTreeHelper.GetChildren(element))
+            {
+                if (child is FrameworkElement)
+                    SetToolTipsEnabled((FrameworkElement)child, enabled);
             }
         }
         #endregion

@@ -436,6 +436,8 @@ namespace BraneTia
         {
             if (component == null)
                 throw new System.ArgumentNullException("component");
+            // A layer is the Content of its DesignerItem frame, which the grid edits.
+            this.component = component.Parent as DesignerItem;
         }
 
     }
