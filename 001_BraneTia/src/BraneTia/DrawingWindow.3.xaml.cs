@@ -784,7 +784,7 @@ namespace BraneTia
 
         private void onChangeToSelectMode(object sender, RoutedEventArgs e)
         {
-            if (null == this.curDcan) return;
+            if (null == this.curDcan || this.tbEditMode.IsChecked == false) return; // tbEditMode's Click comes after it unchecks too
 
             foreach (DrawingCanvas d in this.mDCans)
             {

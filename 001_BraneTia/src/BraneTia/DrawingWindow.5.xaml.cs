@@ -891,6 +891,458 @@ namespace BraneTia
                 this.CaptureVideoToImage(vc.VideoLayer.VideoCaptureLayer);
             }
         }
+
+        #region Edit mode and pens
+        private void tbEditMode_Checked(object sender, RoutedEventArgs e)
+        {
+            // Edit mode: every layer selects instead of drawing, and the layers bar shows the
+            // layers and items to show or hide. Code checks the toggle too (an image added, the
+            // navigator opened), so the mode is set here and not only by the toggle's Click.
+            this.onChangeToSelectMode(sender, e);
+            this.popupLayers.IsOpen = true;
+        }
+
+        private void tbEditMode_Unchecked(object sender, RoutedEventArgs e)
+        {
+            // Callers uncheck the toggle to go back to drawing (an item placed, the navigator
+            // closed, a pen key of the tablet).
+            this.popupLayers.IsOpen = false;
+            this.ResumeDrawing();
+        }
+
+        /// <summary>
+        /// Every layer back to ink with the last chosen brush, keeping the pen's color and size;
+        /// ChangeToPen also leaves desktop mode, so the desktop toggle is released.
+        /// </summary>
+        private void ResumeDrawing()
+        {
+            if (this.curDcan == null)
+                return;
+            DrawingAttributes da = this.curDcan.DefaultDrawingAttributes;
+            this.ChangeToPen(this.prevBrushType, Colors.Transparent, da.Width, da.Height);
+            this.btnMode.IsChecked = false;
+        }
+
+        /// <summary>
+        /// The main pen icon's Path (child 1 of btnSelectPen's LargeIcon Grid): it shows the current
+        /// pen.
+        /// </summary>
+        private System.Windows.Shapes.Path MainPenIconPath
+        {
+            get { return (System.Windows.Shapes.Path)((Grid)this.btnSelectPen.LargeIcon).Children[1]; }
+        }
+
+        private void btnSelectPen_Click(object sender, RoutedEventArgs e)
+        {
+            // The pen tool: from edit mode, an eraser or the desktop back to drawing with the
+            // current pen; the toggle opens or closes the pen palette to pick another.
+            this.tbEditMode.IsChecked = false;
+            this.ResumeDrawing();
+            this.tbarPens.IsOpen = (this.btnSelectPen.IsChecked == true);
+        }
+
+        private void btnSpecialPen_Click(object sender, RoutedEventArgs e)
+        {
+            // The special pen draws with the whole look of the current pen icon, its dash pattern
+            // and line caps too (set in the pen style box), which the other brushes leave out. A
+            // copy of the Path is taken: the strokes keep their Path, so later pen changes must
+            // not restyle them.
+            System.Windows.Shapes.Path pen = new System.Windows.Shapes.Path();
+            this.CopyPathProperty(pen, this.MainPenIconPath);
+            this.tbEditMode.IsChecked = false;
+            this.ChangeToPen(MyBrushTypes.CustomPathBrush, pen);
+        }
+
+        /// <summary>
+        /// What onChangePen_Click does for the plain pens, for a pen button of another brush: the
+        /// button's Path styles the main pen icon and becomes the pen of every layer; an open pen
+        /// style box is retargeted to it, otherwise the pen palette closes.
+        /// </summary>
+        private void ChangeToPenButton(Fluent.Button btn, MyBrushTypes brushType)
+        {
+            System.Windows.Shapes.Path btnSelPath = (System.Windows.Shapes.Path)((Grid)btn.LargeIcon).Children[1];
+            this.CopyPathProperty(this.MainPenIconPath, btnSelPath);
+
+            this.tbEditMode.IsChecked = false;
+            this.ChangeToPen(brushType, btnSelPath);
+            this.colorPicker.Color = ((SolidColorBrush)btnSelPath.Stroke).Color;
+
+            if (this.popupConfigPen.IsOpen)
+            {
+                this.penTypeConfig.TargetPath = btnSelPath;
+                this.penTypeConfig.TargetButton = btn;
+            }
+            else
+            {
+                this.tbarPens.IsOpen = false;
+            }
+        }
+
+        private void onChangeToPressureBrush(object sender, RoutedEventArgs e)
+        {
+            this.ChangeToPenButton((Fluent.Button)sender, MyBrushTypes.PressureBrush);
+        }
+
+        private void onChangeCrayonPen_Click(object sender, RoutedEventArgs e)
+        {
+            // The crayon's tip is three times taller than wide (DrawingCanvas.RefPenPath).
+            this.ChangeToPenButton((Fluent.Button)sender, MyBrushTypes.CrayonBrush);
+        }
+
+        private void inkcanvasLineWidths_Click(object sender, RoutedEventArgs e)
+        {
+            // Each width button's Tag is its width. SetObjectsWidth makes it the pen's width and
+            // the width of the selected strokes, shapes and text, and moves the width slider.
+            this.SetObjectsWidth(double.Parse(((Button)sender).Tag.ToString(), System.Globalization.CultureInfo.InvariantCulture));
+            this.tbarPenWidths.IsOpen = false;
+        }
+        #endregion
+
+        #region Undo, pages and the toolbar's expanders
+        private void btnUndo_Click(object sender, RoutedEventArgs e)
+        {
+            // The current layer's CommandStack, as Ctrl+Z does.
+            if (this.curDcan != null)
+                this.curDcan.Undo();
+        }
+
+        private void btnRedo_Click(object sender, RoutedEventArgs e)
+        {
+            if (this.curDcan != null)
+                this.curDcan.Redo();
+        }
+
+        private void btnPrevPage_Click(object sender, RoutedEventArgs e)
+        {
+            if (!this.pageExplorer.CanGoPrevPage())
+                return;
+            // The board is kept in its page before PageChanged loads the other page over it.
+            this.btnSavePage_Click(sender, e);
+            this.pageExplorer.GoPrevPage(this.CurSli);
+        }
+
+        private void btnNextPage_Click(object sender, RoutedEventArgs e)
+        {
+            if (!this.pageExplorer.CanGoNextPage())
+                return;
+            this.btnSavePage_Click(sender, e);
+            this.pageExplorer.GoNextPage(this.CurSli);
+        }
+
+        private void btnZoomBar_Click(object sender, RoutedEventArgs e)
+        {
+            // The navigator: zoom, growing the board, touch panning (see tbarNavigator_Opened).
+            this.tbarNavigator.IsOpen = true;
+        }
+
+        private void btnExpandNext0_Click(object sender, RoutedEventArgs e)
+        {
+            // Kept for the next start (DiagramDesigner_Loaded). The toggle's Checked and Unchecked
+            // triggers of the view run OnExpander0Checked_BeginStoryboard and its Unchecked pair.
+            AppConfig.Expander0_IsExpanded = (this.btnExpandNext0.IsChecked == true);
+        }
+
+        private void btnExpandNext1_Click(object sender, RoutedEventArgs e)
+        {
+            AppConfig.Expander1_IsExpanded = (this.btnExpandNext1.IsChecked == true);
+        }
+        #endregion
+
+        #region Property panel
+        private void btnPropertPopup_Click(object sender, RoutedEventArgs e)
+        {
+            // The panel is shown by setting its Visibility, as the items' "property" command
+            // does (item_ControlCmd); sbPropShow/sbPropHide would hold Visibility against that.
+            this.popupPropertes.Visibility = (this.btnPropertPopup.IsChecked == true) ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        private void btnPropClose_Click(object sender, RoutedEventArgs e)
+        {
+            this.popupPropertes.Visibility = Visibility.Collapsed;
+            this.btnPropertPopup.IsChecked = false;
+        }
+
+        private void propThumb_DragDelta(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
+        {
+            // The panel lies on LayoutRoot, a Canvas.
+            Canvas.SetLeft(this.popupPropertes, Canvas.GetLeft(this.popupPropertes) + e.HorizontalChange);
+            Canvas.SetTop(this.popupPropertes, Canvas.GetTop(this.popupPropertes) + e.VerticalChange);
+        }
+        #endregion
+
+        #region Movie player
+        private void btnPlayWmv_Click(object sender, RoutedEventArgs e)
+        {
+            Microsoft.Win32.OpenFileDialog dlg = new Microsoft.Win32.OpenFileDialog();
+            dlg.Filter = "Movie Files (*.wmv;*.avi;*.mpg;*.mov)|*.wmv;*.avi;*.mpg;*.mov|All Files (*.*)|*.*";
+            if (dlg.ShowDialog() != true)
+                return;
+
+            // One player window is reused while it is open. It is owned by the board so that it
+            // stays above a topmost board.
+            if (this.mMediaPlayerWindow == null)
+            {
+                this.mMediaPlayerWindow = new MediaPlayWindow();
+                this.mMediaPlayerWindow.Owner = this;
+                this.mMediaPlayerWindow.Closed += new EventHandler(mMediaPlayerWindow_Closed);
+            }
+            this.mMediaPlayerWindow.Show();
+            this.mMediaPlayerWindow.MediaPlay(dlg.FileName);
+        }
+
+        void mMediaPlayerWindow_Closed(object sender, EventArgs e)
+        {
+            // A closed window cannot be shown again; the next movie gets a new one.
+            this.mMediaPlayerWindow = null;
+        }
+        #endregion
+
+        #region Printing the page
+        private void btnPrintPage_Click(object sender, RoutedEventArgs e)
+        {
+            // Selection frames are not part of the page.
+            foreach (UIElement ui in this.canvas.Children)
+            {
+                if (ui is ISelectable)
+                    ((ISelectable)ui).IsSelected = false;
+            }
+
+            // The page's picture at the board's size on white. A VisualBrush is drawn so that the
+            // board's place in the window does not shift the picture.
+            Size size = new Size(this.canvas.ActualWidth, this.canvas.ActualHeight);
+            VisualBrush board = new VisualBrush(this.canvas);
+            board.ViewboxUnits = BrushMappingMode.Absolute;
+            board.Viewbox = new Rect(size);
+            DrawingVisual paper = new DrawingVisual();
+            using (DrawingContext dc = paper.RenderOpen())
+            {
+                dc.DrawRectangle(Brushes.White, null, new Rect(size));
+                dc.DrawRectangle(board, null, new Rect(size));
+            }
+            RenderTargetBitmap picture = new RenderTargetBitmap((int)size.Width, (int)size.Height, 96, 96, PixelFormats.Pbgra32);
+            picture.Render(paper);
+
+            this.imgPrint.Source = picture;
+            this.popupPrint.IsOpen = true;
+        }
+
+        private void btnPrint_Click(object sender, RoutedEventArgs e)
+        {
+            // One dialog is kept, so the chosen printer and its settings stay for the next page.
+            if (this.pdlg == null)
+                this.pdlg = new System.Windows.Controls.PrintDialog();
+            if (this.pdlg.ShowDialog() != true)
+                return;
+
+            // The picture fitted into the printable area of the paper, keeping its proportions.
+            this.capabilities = this.pdlg.PrintQueue.GetPrintCapabilities(this.pdlg.PrintTicket);
+            System.Printing.PageImageableArea area = this.capabilities.PageImageableArea;
+            BitmapSource picture = (BitmapSource)this.imgPrint.Source;
+            double scale = Math.Min(area.ExtentWidth / picture.Width, area.ExtentHeight / picture.Height);
+            this.printVisual = new DrawingVisual();
+            using (DrawingContext dc = this.printVisual.RenderOpen())
+            {
+                dc.DrawImage(picture, new Rect(area.OriginWidth, area.OriginHeight, picture.Width * scale, picture.Height * scale));
+            }
+
+            // The job is sent a moment later, once the popup is gone from the screen.
+            this.popupPrint.IsOpen = false;
+            this.printTimer.Interval = TimeSpan.FromMilliseconds(200);
+            this.printTimer.Tick += new EventHandler(printTimer_Tick);
+            this.printTimer.Start();
+        }
+
+        void printTimer_Tick(object sender, EventArgs e)
+        {
+            this.printTimer.Stop();
+            this.printTimer.Tick -= new EventHandler(printTimer_Tick);
+
+            this.pdlg.PrintVisual(this.printVisual, "EduPen7 page");
+            this.imgPrint.Source = null;
+        }
+
+        private void btnPrintCancel_Click(object sender, RoutedEventArgs e)
+        {
+            this.popupPrint.IsOpen = false;
+            this.imgPrint.Source = null;
+        }
+        #endregion
+
+        #region Floating toolbar
+        private void floatMoveThumb_MouseUp(object sender, MouseButtonEventArgs e)
+        {
+            // The floating toolbar opens at this place next time (DiagramDesigner_Loaded).
+            if (this.RegistryMainToolBarIsFloating)
+                this.RegistryMainToolBarPosition = new Point(Canvas.GetLeft(this.tbarMain), Canvas.GetTop(this.tbarMain));
+        }
+
+        private void floatMoveThumb_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            // Double-clicking the grip docks a floating toolbar, or floats a docked one at its
+            // kept place, with the toolbar return button on the side away from it.
+            if (this.RegistryMainToolBarIsFloating)
+            {
+                this.tbtnFloatingBar_Unchecked(sender, e);
+                return;
+            }
+            this.tbtnFloatingBar_Checked(sender, e);
+            Point pos = this.RegistryMainToolBarPosition;
+            Canvas.SetLeft(this.tbarMain, pos.X);
+            Canvas.SetTop(this.tbarMain, pos.Y);
+            this.locatePositionAt(pos.X < SystemParameters.PrimaryScreenWidth / 2 ? Dock.Right : Dock.Left);
+        }
+
+        private void btnPositionAt_Click(object sender, RoutedEventArgs e)
+        {
+            // The button waits at the screen edge away from the floating toolbar (locatePositionAt);
+            // the toolbar moves to that edge and the button to the other one. A docked toolbar
+            // spans its edge and stays.
+            if (!this.RegistryMainToolBarIsFloating)
+                return;
+            bool toRight = Canvas.GetLeft(this.popupPositionAt) > SystemParameters.PrimaryScreenWidth / 2;
+            double x = toRight ? SystemParameters.PrimaryScreenWidth - this.tbarMain.ActualWidth : 0;
+            Canvas.SetLeft(this.tbarMain, x);
+            this.RegistryMainToolBarPosition = new Point(x, Canvas.GetTop(this.tbarMain));
+            this.locatePositionAt(toRight ? Dock.Left : Dock.Right);
+        }
+        #endregion
+
+        #region Touch pan and zoom of the board
+        private void zoomView_ManipulationStarting(object sender, ManipulationStartingEventArgs e)
+        {
+            // Only the board itself pans and zooms here (its manipulation is on while the
+            // navigator is open); items on it are left to the board.
+            if (!(e.Source is DrawingCanvas))
+                return;
+            e.ManipulationContainer = this.zoomView;
+            e.Mode = ManipulationModes.Translate | ManipulationModes.Scale;
+            e.Handled = true;
+        }
+
+        private void zoomView_ManipulationDelta(object sender, ManipulationDeltaEventArgs e)
+        {
+            if (!(e.Source is DrawingCanvas))
+                return;
+            ManipulationDelta delta = e.DeltaManipulation;
+
+            // The board follows the fingers: dragging right shows more of its left side.
+            this.zoomView.ScrollToHorizontalOffset(this.zoomView.HorizontalOffset - delta.Translation.X);
+            this.zoomView.ScrollToVerticalOffset(this.zoomView.VerticalOffset - delta.Translation.Y);
+
+            // A pinch scales the zoom as the navigator's buttons do (MyAnimation);
+            // zoomView_ScrollChanged keeps the middle of the view in place.
+            ScaleTransform scale = this.BoardScale();
+            scale.ScaleX *= delta.Scale.X;
+            scale.ScaleY *= delta.Scale.Y;
+            e.Handled = true;
+        }
+
+        /// <summary>
+        /// The board's zoom is its LayoutTransform. A transform that is not a changeable
+        /// ScaleTransform (the frozen identity at first) is replaced by one of the same scale.
+        /// </summary>
+        private ScaleTransform BoardScale()
+        {
+            ScaleTransform scale = this.canvas.LayoutTransform as ScaleTransform;
+            if (scale == null || scale.IsFrozen)
+            {
+                Matrix m = this.canvas.LayoutTransform.Value;
+                scale = new ScaleTransform(m.M11, m.M22);
+                this.canvas.LayoutTransform = scale;
+            }
+            return scale;
+        }
+
+        private void btnResetZoom_Click(object sender, RoutedEventArgs e)
+        {
+            // Back to the board's own size; an unfinished zoom step animates the old transform.
+            this.canvas.LayoutTransform = new ScaleTransform(1, 1);
+        }
+
+        private void btnZoomPopupClose_Click(object sender, RoutedEventArgs e)
+        {
+            // tbarNavigator_Closed puts the toolbar and the edit mode back.
+            this.tbarNavigator.IsOpen = false;
+        }
+        #endregion
+
+        #region Pen palette and pen style box
+        private void btnFgColorStayOpen_Click(object sender, RoutedEventArgs e)
+        {
+            // Pins the pen palette open, or lets a click outside it close it again.
+            this.tbarFgColor.StaysOpen = !this.tbarFgColor.StaysOpen;
+        }
+
+        private void btnConfigPen_Click(object sender, RoutedEventArgs e)
+        {
+            // The box edits the Path the layers draw with (the main icon's before a pen is
+            // picked); picking a pen while it is open retargets it (onChangePen_Click).
+            if (this.btnConfigPen.IsChecked == true)
+                this.penTypeConfig.TargetPath = this.curDcan.RefPenPath ?? this.MainPenIconPath;
+            this.popupConfigPen.IsOpen = (this.btnConfigPen.IsChecked == true);
+        }
+
+        private void btnConfigPenClose_Click(object sender, RoutedEventArgs e)
+        {
+            this.popupConfigPen.IsOpen = false;
+        }
+
+        private void popupConfigPen_Closed(object sender, EventArgs e)
+        {
+            // The edited pen takes effect: the main icon shows it, and the layers take it again
+            // (RefPenPath copies its width and color into the pen).
+            System.Windows.Shapes.Path pen = this.penTypeConfig.TargetPath;
+            this.CopyPathProperty(this.MainPenIconPath, pen);
+            this.ChangeToPen(this.prevBrushType, pen);
+            this.btnConfigPen.IsChecked = false;
+        }
+        #endregion
+
+        #region Board background
+        private void btnCanvasBgGreen_Click(object sender, RoutedEventArgs e)
+        {
+            this.SetBoardBackground(Colors.DarkGreen);
+        }
+
+        private void btnCanvasBgWhite_Click(object sender, RoutedEventArgs e)
+        {
+            this.SetBoardBackground(Colors.White);
+        }
+
+        private void btnCanvasBgBlack_Click(object sender, RoutedEventArgs e)
+        {
+            this.SetBoardBackground(Colors.Black);
+        }
+
+        private void btnCanvasBgTransparent_Click(object sender, RoutedEventArgs e)
+        {
+            // The board's own transparent color (InitMyboard): an alpha of 2 keeps it hit-testable,
+            // so the pen still draws over the desktop.
+            this.SetBoardBackground(Color.FromArgb(2, 255, 255, 255));
+        }
+
+        /// <summary>
+        /// A plain color for the page's board, shown on the toolbar's board button too.
+        /// </summary>
+        private void SetBoardBackground(Color c)
+        {
+            this.canvas.Background = new SolidColorBrush(c);
+            this.ellipseBoardBg.Fill = new SolidColorBrush(c);
+            this.popupBoardBgBrush.IsOpen = false;
+
+            if (!this.canvas.IsModified)
+                this.canvas.IsModified = true;
+        }
+        #endregion
+
+        #region Layers bar
+        private void SubBoardThumb_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            // The layer buttons (wpSubBoards, NewLayerBtn_Click) open and close from the layers
+            // bar's grip.
+            this.popupSubBoards.IsOpen = !this.popupSubBoards.IsOpen;
+        }
+        #endregion
     }
 
 }
