@@ -3,8 +3,10 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Input;
 using System.Windows.Interop;  // for WndProc
 using System.Windows.Media;
+using System.Windows.Media.Animation;
 using System.Windows.Ink;
 
 
@@ -167,5 +169,309 @@ namespace BraneTia
                 }
             }
         }
+
+        #region Moving popups
+        /// <summary>
+        /// Moves a popup by a drag of the thumb it holds. The thumb moves with the popup, so each
+        /// DragDelta carries only the travel since the last one.
+        /// </summary>
+        private static void MovePopupBy(Popup popup, DragDeltaEventArgs e)
+        {
+            popup.HorizontalOffset += e.HorizontalChange;
+            popup.VerticalOffset += e.VerticalChange;
+        }
+
+        private void colorPickerThumb_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            MovePopupBy(tbarFgColor, e);
+        }
+
+        private void colorBgPickerThumb_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            MovePopupBy(tbarBgColor, e);
+        }
+
+        private void thumbPenStyleBox_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            MovePopupBy(popupConfigPen, e);
+        }
+
+        private void SubBoardThumb_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            MovePopupBy(popupLayers, e);
+            // The layer bar opens where it was left: DiagramDesigner_Loaded reads this back.
+            RegistrySubBoardBarPosition = new Point(popupLayers.HorizontalOffset, popupLayers.VerticalOffset);
+        }
+
+        private void thumbNavigator_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            MovePopupBy(tbarNavigator, e);
+        }
+        #endregion
+
+        #region Screen shade
+        /// <summary>
+        /// Smallest width and height the shade block is dragged or pinched to: room for a row of
+        /// three 16-unit handles.
+        /// </summary>
+        private const double ShadeMinSize = 48;
+
+        /// <summary>
+        /// Shows the shade over the whole window, or takes it away when it is shown (the tablet's
+        /// key calls this too, with null arguments).
+        /// </summary>
+        private void btnShowShade_Click(object sender, RoutedEventArgs e)
+        {
+            if (shadeCanvas.Visibility == Visibility.Visible)
+            {
+                shadeExit_Click(sender, e);
+                return;
+            }
+            Canvas.SetLeft(shadeBlock, 0);
+            Canvas.SetTop(shadeBlock, 0);
+            shadeBlock.Width = LayoutRoot.ActualWidth;
+            shadeBlock.Height = LayoutRoot.ActualHeight;
+            shadeCanvas.Visibility = Visibility.Visible;
+        }
+
+        private void shadeExit_Click(object sender, RoutedEventArgs e)
+        {
+            shadeCanvas.Visibility = Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// Moves the given edges of the shade block, the left and right ones by dx, the top and
+        /// bottom ones by dy. Both edges of an axis together move the block; an edge alone stops
+        /// where the block would get smaller than ShadeMinSize.
+        /// </summary>
+        private void MoveShadeEdges(double dx, double dy, bool left, bool top, bool right, bool bottom)
+        {
+            double x0 = Canvas.GetLeft(shadeBlock), y0 = Canvas.GetTop(shadeBlock);
+            double x1 = x0 + shadeBlock.Width, y1 = y0 + shadeBlock.Height;
+            if (left)
+                x0 = right ? x0 + dx : Math.Min(x0 + dx, x1 - ShadeMinSize);
+            if (right)
+                x1 = left ? x1 + dx : Math.Max(x1 + dx, x0 + ShadeMinSize);
+            if (top)
+                y0 = bottom ? y0 + dy : Math.Min(y0 + dy, y1 - ShadeMinSize);
+            if (bottom)
+                y1 = top ? y1 + dy : Math.Max(y1 + dy, y0 + ShadeMinSize);
+            Canvas.SetLeft(shadeBlock, x0);
+            Canvas.SetTop(shadeBlock, y0);
+            shadeBlock.Width = x1 - x0;
+            shadeBlock.Height = y1 - y0;
+        }
+
+        private void shadeBlock_ManipulationStarting(object sender, ManipulationStartingEventArgs e)
+        {
+            // The shade is moved and pinched by touch within its canvas, never turned.
+            e.ManipulationContainer = shadeCanvas;
+            e.Mode = ManipulationModes.Translate | ManipulationModes.Scale;
+            e.Handled = true;
+        }
+
+        private void shadeBlock_ManipulationDelta(object sender, ManipulationDeltaEventArgs e)
+        {
+            Vector move = e.DeltaManipulation.Translation;
+            MoveShadeEdges(move.X, move.Y, true, true, true, true);
+            // A pinch moves the two edges of each axis apart (or together) by half the growth.
+            double growX = shadeBlock.Width * (e.DeltaManipulation.Scale.X - 1) / 2;
+            double growY = shadeBlock.Height * (e.DeltaManipulation.Scale.Y - 1) / 2;
+            MoveShadeEdges(-growX, -growY, true, true, false, false);
+            MoveShadeEdges(growX, growY, false, false, true, true);
+            e.Handled = true;
+        }
+
+        // Each thumb moves with the edges it drags, so its DragDelta is the travel since the last one.
+        private void shadeMover_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            MoveShadeEdges(e.HorizontalChange, e.VerticalChange, true, true, true, true);
+        }
+
+        /// <summary>
+        /// The right-bottom handle (shadeResizerCenterCenter is hooked here too).
+        /// </summary>
+        private void shadeResizer_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            MoveShadeEdges(e.HorizontalChange, e.VerticalChange, false, false, true, true);
+        }
+
+        private void shadeResizerLeftTop_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            MoveShadeEdges(e.HorizontalChange, e.VerticalChange, true, true, false, false);
+        }
+
+        private void shadeResizerCenterTop_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            MoveShadeEdges(e.HorizontalChange, e.VerticalChange, false, true, false, false);
+        }
+
+        private void shadeResizerRightTop_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            MoveShadeEdges(e.HorizontalChange, e.VerticalChange, false, true, true, false);
+        }
+
+        private void shadeResizerLeftCenter_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            MoveShadeEdges(e.HorizontalChange, e.VerticalChange, true, false, false, false);
+        }
+
+        private void shadeResizerLeftBottom_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            MoveShadeEdges(e.HorizontalChange, e.VerticalChange, true, false, false, true);
+        }
+
+        private void shadeResizerRightCenter_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            MoveShadeEdges(e.HorizontalChange, e.VerticalChange, false, false, true, false);
+        }
+
+        private void shadeResizerCenterBottom_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            MoveShadeEdges(e.HorizontalChange, e.VerticalChange, false, false, false, true);
+        }
+        #endregion
+
+        #region Spotlight and magnifier
+        // The spotlight (highlightCanvas, shown while btnShowHighlight is checked) and the
+        // magnifier (zoomingCanvas, shown while btnZoomBox is checked) each have a box, eyeball
+        // or zoomingBox, painted by a VisualBrush of the board. Their movers lie over the whole
+        // window (the spotlight's darkens it) and stay put: a drag anywhere on them moves the box.
+
+        /// <summary>
+        /// Smallest width and height a box is resized to.
+        /// </summary>
+        private const double LensMinSize = 64;
+
+        /// <summary>
+        /// Keeps the box's place and size and the pointer's place in the overlay canvas when a drag
+        /// of its mover or resizer starts; DragLens works from the pointer's travel since then.
+        /// </summary>
+        private void StartLensDrag(Canvas layer, FrameworkElement box)
+        {
+            origX = Canvas.GetLeft(box);
+            origY = Canvas.GetTop(box);
+            resizeStartPointWidth = box.ActualWidth;
+            resizeStartPointHeight = box.ActualHeight;
+            origMousePos = Mouse.GetPosition(layer);
+        }
+
+        /// <summary>
+        /// Moves the box by the pointer's travel, or with resize grows it from its bottom-right
+        /// corner, then aims its brush at the board under it.
+        /// </summary>
+        private void DragLens(Canvas layer, FrameworkElement box, Thickness lensInset, VisualBrush brush, bool resize)
+        {
+            Vector travel = Mouse.GetPosition(layer) - origMousePos;
+            if (resize)
+            {
+                box.Width = Math.Max(resizeStartPointWidth + travel.X, LensMinSize);
+                box.Height = Math.Max(resizeStartPointHeight + travel.Y, LensMinSize);
+            }
+            else
+            {
+                Canvas.SetLeft(box, origX + travel.X);
+                Canvas.SetTop(box, origY + travel.Y);
+            }
+            AimLens(layer, box, lensInset, brush);
+        }
+
+        /// <summary>
+        /// Points the brush at the part of the board lying under the area it paints (the box less
+        /// lensInset), so the box shows what it covers; the magnifier's zoomingBrushScale, set by
+        /// sliderZooming, then enlarges that about its centre. The brush draws the board in the
+        /// board's own coordinates (without its zoom and scrolling), so the area is taken into them
+        /// and stretched back over the box.
+        /// </summary>
+        private void AimLens(Canvas layer, FrameworkElement box, Thickness lensInset, VisualBrush brush)
+        {
+            Visual board = brush.Visual;
+            if (board == null)
+                return;
+            double width = double.IsNaN(box.Width) ? box.ActualWidth : box.Width;
+            double height = double.IsNaN(box.Height) ? box.ActualHeight : box.Height;
+            Rect area = new Rect(Canvas.GetLeft(box) + lensInset.Left, Canvas.GetTop(box) + lensInset.Top,
+                Math.Max(width - lensInset.Left - lensInset.Right, 0), Math.Max(height - lensInset.Top - lensInset.Bottom, 0));
+            brush.ViewboxUnits = BrushMappingMode.Absolute;
+            brush.Viewbox = layer.TransformToVisual(board).TransformBounds(area);
+            brush.Stretch = Stretch.Fill;
+        }
+
+        private void highlightMover_DragStarted(object sender, DragStartedEventArgs e)
+        {
+            StartLensDrag(highlightCanvas, eyeball);
+        }
+
+        private void highlightMover_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            DragLens(highlightCanvas, eyeball, new Thickness(), highlightBrush, false);
+        }
+
+        private void highlightResizer_DragStarted(object sender, DragStartedEventArgs e)
+        {
+            StartLensDrag(highlightCanvas, eyeball);
+        }
+
+        private void highlightResizer_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            DragLens(highlightCanvas, eyeball, new Thickness(), highlightBrush, true);
+        }
+
+        private void btnHighlightExit_Click(object sender, RoutedEventArgs e)
+        {
+            btnShowHighlight.IsChecked = false;
+        }
+
+        /// <summary>
+        /// On opening, the magnifier is aimed at the board as it is shown now (the page, the
+        /// scrolling or the zoom may have changed since it was last moved).
+        /// </summary>
+        private void btnZoomBox_Click(object sender, RoutedEventArgs e)
+        {
+            if (btnZoomBox.IsChecked == true)
+                AimLens(zoomingCanvas, zoomingBox, rectangle.Margin, zoomingBrush);
+        }
+
+        private void zoomingMover_DragStarted(object sender, DragStartedEventArgs e)
+        {
+            StartLensDrag(zoomingCanvas, zoomingBox);
+        }
+
+        private void zoomingMover_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            DragLens(zoomingCanvas, zoomingBox, rectangle.Margin, zoomingBrush, false);
+        }
+
+        private void zoomBoxResizer_DragStarted(object sender, DragStartedEventArgs e)
+        {
+            StartLensDrag(zoomingCanvas, zoomingBox);
+        }
+
+        private void zoomBoxResizer_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            DragLens(zoomingCanvas, zoomingBox, rectangle.Margin, zoomingBrush, true);
+        }
+
+        private void btnZoomingExit_Click(object sender, RoutedEventArgs e)
+        {
+            btnZoomBox.IsChecked = false;
+        }
+        #endregion
+
+        #region Screen shake
+        /// <summary>
+        /// Shakes the board sideways for about 0.4 s, ever smaller, and leaves it where it was.
+        /// </summary>
+        private void btnShakeScreen_Click(object sender, RoutedEventArgs e)
+        {
+            TranslateTransform shake = new TranslateTransform();
+            gridDesigner.RenderTransform = shake;
+            DoubleAnimationUsingKeyFrames swing = new DoubleAnimationUsingKeyFrames() { FillBehavior = FillBehavior.Stop };
+            double[] offsets = { -20, 20, -15, 15, -10, 10, -5, 0 };
+            for (int i = 0; i < offsets.Length; i++)
+                swing.KeyFrames.Add(new LinearDoubleKeyFrame(offsets[i], KeyTime.FromTimeSpan(TimeSpan.FromMilliseconds(50 * (i + 1)))));
+            shake.BeginAnimation(TranslateTransform.XProperty, swing);
+        }
+        #endregion
     }
 }
