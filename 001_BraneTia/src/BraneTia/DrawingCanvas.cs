@@ -987,7 +987,7 @@ namespace BraneTia
         {
             // Manipulation of the canvas itself is ignored. Only child elements, which raise these
             // events when their IsManipulationEnabled is set, are moved.
-            if (sender is DrawingCanvas)
+            if (e.Source is DrawingCanvas) // sender is always this canvas; the item is the source
                 return;
 
             FrameworkElement element = (FrameworkElement)sender;
@@ -1005,7 +1005,7 @@ namespace BraneTia
         /// </summary>
         private void DrawingCanvas_ManipulationDelta(object sender, ManipulationDeltaEventArgs e)
         {
-            if (sender is DrawingCanvas)
+            if (e.Source is DrawingCanvas)
                 return;
 
             ManipulationDelta delta = e.DeltaManipulation;
