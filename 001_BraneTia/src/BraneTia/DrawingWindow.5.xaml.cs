@@ -325,9 +325,10 @@ namespace BraneTia
                     // Framework elements must carry a TransformGroup whose fourth child is a
                     // MatrixTransform; the flip is folded into that matrix.
                     Matrix m = (tGroup.Children[3] as MatrixTransform).Matrix;
+                    // About the item's centre where the matrix puts it (its translate, child 2), not the board's origin.
+                    Point c = m.Transform(new Point(((TranslateTransform)tGroup.Children[2]).X, ((TranslateTransform)tGroup.Children[2]).Y));
 
-
-                    m.Scale(-1.0, +1.0);
+                    m.ScaleAt(-1.0, +1.0, c.X, c.Y);
                     // MatrixTransform values may be frozen, so a new transform is stored rather
                     // than mutating the old one.
                     tGroup.Children[3] = new MatrixTransform(m);
@@ -373,8 +374,9 @@ namespace BraneTia
                     FrameworkElement adornedItem = adorner.AdornedItem as FrameworkElement;
                     TransformGroup tGroup = adornedItem.RenderTransform as TransformGroup;
                     Matrix m = (tGroup.Children[3] as MatrixTransform).Matrix;
+                    Point c = m.Transform(new Point(((TranslateTransform)tGroup.Children[2]).X, ((TranslateTransform)tGroup.Children[2]).Y));
 
-                    m.Scale(1.0, -1.0);
+                    m.ScaleAt(1.0, -1.0, c.X, c.Y);
                     tGroup.Children[3] = new MatrixTransform(m);
                 }
             }
