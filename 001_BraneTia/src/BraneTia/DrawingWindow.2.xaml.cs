@@ -40,6 +40,10 @@ namespace BraneTia
                         if (sender.Content is DrawingCanvas)
                             this.mDCans.Remove((DrawingCanvas)sender.Content);
                         this.RemoveBoardButton(sender);
+                        // The layer's button in wpSubBoards makes a new layer again, and the pens go back to the board.
+                        foreach (System.Windows.Controls.Button b in this.wpSubBoards.Children)
+                            if (b.Tag == sender.Content) b.Tag = null;
+                        if (this.curDcan == sender.Content) this.curDcan = this.canvas;
                         sender.Cleanup();
                         canvas.Children.Remove(sender);
                     }
@@ -374,6 +378,9 @@ namespace BraneTia
             this.mainBoard = null; // MainBoardDrawing Canvas를 초기화 한다.
             this.curDcan = null;
             this.mDCans.Clear();
+            // The layer buttons let go of this page's layers; PrepareCanvasToStart ties them to the next page's.
+            foreach (System.Windows.Controls.Button b in this.wpSubBoards.Children)
+                b.Tag = null;
 
             this.zoomView.Content = null;
 
@@ -655,11 +662,14 @@ namespace BraneTia
                         curPpt.Document = doc.GetFixedDocumentSequence();
                     }
                 }
-                else if (element is DrawingCanvas)
+                else if (element is DesignerItem && ((DesignerItem)element).Content is DrawingCanvas) // a layer in its frame (CreateNewLayer)
                 {
-                    mDCans.Add((DrawingCanvas)element);
-                    System.Windows.Controls.Button btn = this.wpSubBoards.Children[((DrawingCanvas)element).BoardIndex] as System.Windows.Controls.Button;
-                    btn.Tag = element;
+                    DrawingCanvas layer = (DrawingCanvas)((DesignerItem)element).Content;
+                    ((DesignerItem)element).ControlCmd = item_ControlCmd;
+                    mDCans.Add(layer);
+                    // The layer's Tag is its button's place in wpSubBoards (NewLayerBtn_Click); BoardIndex is 1 for every layer.
+                    System.Windows.Controls.Button btn = this.wpSubBoards.Children[(int)layer.Tag] as System.Windows.Controls.Button;
+                    btn.Tag = layer;
                 }
 
                 CreateItemButton(element);

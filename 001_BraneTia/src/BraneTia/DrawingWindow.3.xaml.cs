@@ -330,7 +330,8 @@ namespace BraneTia
             this.SplineStrokes = AppConfig.UseSplineStrokes;
 
             // Every layer gets a toggle button in wpSubBoardCtrl, created in the checked state.
-            MakeLayerButton(dCan);
+            // It is tagged with the frame, the board's child, as PrepareCanvasToStart and item_ControlCmd find it.
+            MakeLayerButton((DesignerItem)dCan.Parent);
             return curDcan;
         }
 
@@ -380,7 +381,7 @@ namespace BraneTia
             // The binding set below replaces this opacity, so the icon follows IsSelected through
             // the converter.
             img.Opacity = 0.5;
-            if (ele is DrawingCanvas)
+            if (ele is DrawingCanvas || ele is DesignerItem) // a layer in its frame
                 img.Source = new BitmapImage(new Uri("Resources/Images/brush.png", UriKind.Relative));
             else if (ele is MediaElement)
                 img.Source = new BitmapImage(new Uri("Resources/Images/movie.bmp", UriKind.Relative));
