@@ -352,7 +352,12 @@ namespace BraneTia
                 if (adorner.AdornedItem is StrokeCollection)
                     Strokes.Remove(adorner.AdornedItem as StrokeCollection);
                 else
+                {
                     Children.Remove(adorner.AdornedItem as FrameworkElement);
+                    // The main window takes the item's toggle off the layers bar (canvas_ChildRemoved).
+                    if (ChildRemoved != null)
+                        ChildRemoved(this, adorner.AdornedItem as FrameworkElement);
+                }
             }
             mAdornerRoot.Cleanup();
 
