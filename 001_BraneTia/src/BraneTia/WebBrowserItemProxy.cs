@@ -53,7 +53,7 @@ namespace BraneTia
 				// Data and mode are updated before the Uri is built; an invalid path throws after
 				// both have already changed.
 				IsLocalFile =  true;
-				((WebBrowser) component).Source = new Uri(value);
+				((Frame) component).Source = new Uri(value); // a web item is a Frame (DrawingCanvas.MakeMediaObject)
 			}
 		}
 
@@ -78,7 +78,7 @@ namespace BraneTia
 				((ItemDesc)component.Tag).ContentData = value;
 				// Switches to URL mode, so LocalFile then reads as null.
 				IsLocalFile = false;
-				((WebBrowser)component).Source = new Uri(value);
+				((Frame)component).Source = new Uri(value);
 			}
 		}
 
