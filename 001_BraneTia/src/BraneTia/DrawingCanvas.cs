@@ -711,6 +711,8 @@ namespace BraneTia
                         got.NavigationUIVisibility = NavigationUIVisibility.Hidden;
                         got.Visibility = Visibility.Visible;
                         got.IsHitTestVisible = true;
+                        // As every other kind: selecting the item (DrawingItemAdorner) reads its ItemDesc, also when no address was given.
+                        got.Tag = new ItemDesc(ItemDesc.CONTENT_TYPE.WEB, got, null);
                         UrlInputWindow inputWindow = new UrlInputWindow();
                         if (inputWindow.ShowDialog().Value)
                         {
@@ -727,9 +729,9 @@ namespace BraneTia
                             {
                                 got.Navigate(new Uri(url));
 
-                                // The tag is attached only after navigation starts without an
-                                // exception. On a malformed address the frame is returned without
-                                // an ItemDesc.
+                                // The address is recorded only after navigation starts without an
+                                // exception. On a malformed address the frame keeps the ItemDesc
+                                // without one.
                                 got.Tag = new ItemDesc(ItemDesc.CONTENT_TYPE.WEB, got, url);
                             }
                             catch (Exception e) 
