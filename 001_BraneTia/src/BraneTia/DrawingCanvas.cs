@@ -352,7 +352,12 @@ namespace BraneTia
                 if (adorner.AdornedItem is StrokeCollection)
                     Strokes.Remove(adorner.AdornedItem as StrokeCollection);
                 else
+                {
                     Children.Remove(adorner.AdornedItem as FrameworkElement);
+                    // The main window takes the item's toggle off the layers bar (canvas_ChildRemoved).
+                    if (ChildRemoved != null)
+                        ChildRemoved(this, adorner.AdornedItem as FrameworkElement);
+                }
             }
             mAdornerRoot.Cleanup();
 
@@ -706,6 +711,8 @@ namespace BraneTia
                         got.NavigationUIVisibility = NavigationUIVisibility.Hidden;
                         got.Visibility = Visibility.Visible;
                         got.IsHitTestVisible = true;
+                        // As every other kind: selecting the item (DrawingItemAdorner) reads its ItemDesc, also when no address was given.
+                        got.Tag = new ItemDesc(ItemDesc.CONTENT_TYPE.WEB, got, null);
                         UrlInputWindow inputWindow = new UrlInputWindow();
                         if (inputWindow.ShowDialog().Value)
                         {
@@ -722,9 +729,9 @@ namespace BraneTia
                             {
                                 got.Navigate(new Uri(url));
 
-                                // The tag is attached only after navigation starts without an
-                                // exception. On a malformed address the frame is returned without
-                                // an ItemDesc.
+                                // The address is recorded only after navigation starts without an
+                                // exception. On a malformed address the frame keeps the ItemDesc
+                                // without one.
                                 got.Tag = new ItemDesc(ItemDesc.CONTENT_TYPE.WEB, got, url);
                             }
                             catch (Exception e) 
@@ -987,7 +994,7 @@ namespace BraneTia
         {
             // Manipulation of the canvas itself is ignored. Only child elements, which raise these
             // events when their IsManipulationEnabled is set, are moved.
-            if (sender is DrawingCanvas)
+            if (e.Source is DrawingCanvas) // sender is always this canvas; the item is the source
                 return;
 
             FrameworkElement element = (FrameworkElement)sender;
@@ -1005,7 +1012,7 @@ namespace BraneTia
         /// </summary>
         private void DrawingCanvas_ManipulationDelta(object sender, ManipulationDeltaEventArgs e)
         {
-            if (sender is DrawingCanvas)
+            if (e.Source is DrawingCanvas)
                 return;
 
             ManipulationDelta delta = e.DeltaManipulation;
