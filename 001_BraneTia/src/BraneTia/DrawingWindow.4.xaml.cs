@@ -947,12 +947,11 @@ namespace BraneTia
 		}
 
 		/// <summary>
-		/// The settings item of the program menu (the item above Exit): the settings window, as the
-		/// ShowConfigWindow command shows it.
+		/// The "Open last document" item of the program menu: the newest of the recent documents.
 		/// </summary>
 		private void MenuItem_Click(object sender, RoutedEventArgs e)
 		{
-			cmdbShowConfigWindow_Executed(sender, null);
+			miOpenLastDoc_Click(sender, e);
 		}
 
 		/// <summary>
