@@ -784,6 +784,10 @@ namespace BraneTia
 			if (sli == null)
 				return;
 
+			// The board goes into the page it shows before the other page is loaded over it.
+			if (CurSli != null)
+				btnSavePage_Click(null, null);
+
 			// Disable desktop mode
 			if (btnMode.IsChecked.Value)
 				btnMode.IsChecked = false;

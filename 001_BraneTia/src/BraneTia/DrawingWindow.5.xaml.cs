@@ -1016,8 +1016,7 @@ namespace BraneTia
         {
             if (!this.pageExplorer.CanGoPrevPage())
                 return;
-            // The board is kept in its page before PageChanged loads the other page over it.
-            this.btnSavePage_Click(sender, e);
+            // pageExplorer_PageChanged keeps the board in its page before it loads the other one.
             this.pageExplorer.GoPrevPage(this.CurSli);
         }
 
@@ -1025,7 +1024,6 @@ namespace BraneTia
         {
             if (!this.pageExplorer.CanGoNextPage())
                 return;
-            this.btnSavePage_Click(sender, e);
             this.pageExplorer.GoNextPage(this.CurSli);
         }
 
