@@ -57,7 +57,7 @@ namespace BraneTia
                             break;
                         case 0xFFEFFFFF: // REB
                         case 0xFFFFFFEF:
-                            pageExplorer.SaveToFile();
+                            miSave_Click(null, null);
                             break;
                         case 0xFFFBFFFF: // Backward End
                         case 0xFFFFFFFB:
