@@ -218,7 +218,9 @@ namespace BraneTia
                 pageExplorer.IsOpen = true;
             }
 
-            this.CurSli = pageExplorer.AddNewCanvas(this.canvas);
+            // An opened document already shows its first page (pageExplorer_PageChanged).
+            if (this.CurSli == null)
+                this.CurSli = pageExplorer.AddNewCanvas(this.canvas);
         }
 
         /// <summary>
