@@ -862,6 +862,8 @@ namespace BraneTia
 			}
 
 			CurSli = pageExplorer.AddNewCanvas(canvas);
+			btnPrevPage.IsEnabled = pageExplorer.CanGoPrevPage();
+			btnNextPage.IsEnabled = pageExplorer.CanGoNextPage();
 		}
 		#endregion
 
