@@ -1106,8 +1106,9 @@ namespace BraneTia
             }
 
             // The page's picture at the board's size on white. A VisualBrush is drawn so that the
-            // board's place in the window does not shift the picture.
-            Size size = new Size(this.canvas.ActualWidth, this.canvas.ActualHeight);
+            // board's place in the window does not shift the picture. The board's own size: a board
+            // loaded while the desktop mode hides it has not been laid out (ActualWidth 0).
+            Size size = new Size(this.canvas.Width, this.canvas.Height);
             VisualBrush board = new VisualBrush(this.canvas);
             board.ViewboxUnits = BrushMappingMode.Absolute;
             board.Viewbox = new Rect(size);
