@@ -453,8 +453,8 @@ namespace BraneTia
 
         private void InitUIFromDrawingAttributes()
         {
-            this.colorPicker.Alpha = this.curDcan.DefaultDrawingAttributes.Color.A / 255.0;
             this.colorPicker.Color = this.curDcan.DefaultDrawingAttributes.Color;
+            this.colorPicker.Alpha = this.curDcan.DefaultDrawingAttributes.Color.A / 255.0;
             this.sliderStrokeWidth.Value = this.curDcan.DefaultDrawingAttributes.Width;
             this.cbSplineStrokes.IsChecked = this.curDcan.DefaultDrawingAttributes.FitToCurve;
         }
