@@ -160,6 +160,9 @@ namespace BraneTia
             spPages.Children.Add(sli);
             // The template is built now so that IsSelected can mark the item before it is shown.
             sli.ApplyTemplate();
+            // The picture's box keeps its height when the live board (btnUseVisualBrush) takes the
+            // picture's place: the board's brush is drawn in that box.
+            sli.imgIcon.Height = 90;
             return sli;
         }
 
