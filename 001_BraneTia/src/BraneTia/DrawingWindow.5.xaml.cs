@@ -770,16 +770,19 @@ namespace BraneTia
 
         private void miExportToVirtualPrinter_Click(object sender, RoutedEventArgs e)
         {
+            this.btnSavePage_Click(null, null);
             this.pageExplorer.PrintPages();
         }
 
         private void miExportToXps_Click(object sender, RoutedEventArgs e)
         {
+            this.btnSavePage_Click(null, null);
             this.pageExplorer.ExportToXps();
         }
 
         private void miExportToJpg_Click(object sender, RoutedEventArgs e)
         {
+            this.btnSavePage_Click(null, null);
             this.pageExplorer.ExportToJpeg();
         }
 
