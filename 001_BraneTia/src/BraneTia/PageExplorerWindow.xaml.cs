@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
@@ -96,8 +97,12 @@ namespace BraneTia
         {
             // The picture is taken first: PrepareToSave empties the board's document viewers.
             BitmapSource picture = RenderBoard(can);
+            Dictionary<DocumentViewer, IDocumentPaginatorSource> documents = can.Children.OfType<DocumentViewer>().ToDictionary(v => v, v => v.Document);
             can.PrepareToSave();
             sli.XamlCanvas = XamlWriter.Save(can);
+            // A board saved in place stays on show, so its viewers get their documents back.
+            foreach (KeyValuePair<DocumentViewer, IDocumentPaginatorSource> d in documents)
+                d.Key.Document = d.Value;
             sli.IconPath = MakeThumbnail(picture);
         }
 
