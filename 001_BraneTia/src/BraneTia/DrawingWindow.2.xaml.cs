@@ -222,7 +222,9 @@ namespace BraneTia
                 pageExplorer.IsOpen = true;
             }
 
-            this.CurSli = pageExplorer.AddNewCanvas(this.canvas);
+            // An opened document already shows its first page (pageExplorer_PageChanged).
+            if (this.CurSli == null)
+                this.CurSli = pageExplorer.AddNewCanvas(this.canvas);
         }
 
         /// <summary>
@@ -458,8 +460,8 @@ namespace BraneTia
 
         private void InitUIFromDrawingAttributes()
         {
-            this.colorPicker.Alpha = this.curDcan.DefaultDrawingAttributes.Color.A / 255.0;
             this.colorPicker.Color = this.curDcan.DefaultDrawingAttributes.Color;
+            this.colorPicker.Alpha = this.curDcan.DefaultDrawingAttributes.Color.A / 255.0;
             this.sliderStrokeWidth.Value = this.curDcan.DefaultDrawingAttributes.Width;
             this.cbSplineStrokes.IsChecked = this.curDcan.DefaultDrawingAttributes.FitToCurve;
         }

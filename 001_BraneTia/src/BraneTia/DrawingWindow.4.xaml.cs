@@ -784,6 +784,10 @@ namespace BraneTia
 			if (sli == null)
 				return;
 
+			// The board goes into the page it shows before the other page is loaded over it.
+			if (CurSli != null)
+				btnSavePage_Click(null, null);
+
 			// Disable desktop mode
 			if (btnMode.IsChecked.Value)
 				btnMode.IsChecked = false;
@@ -858,6 +862,8 @@ namespace BraneTia
 			}
 
 			CurSli = pageExplorer.AddNewCanvas(canvas);
+			btnPrevPage.IsEnabled = pageExplorer.CanGoPrevPage();
+			btnNextPage.IsEnabled = pageExplorer.CanGoNextPage();
 		}
 		#endregion
 
@@ -947,12 +953,11 @@ namespace BraneTia
 		}
 
 		/// <summary>
-		/// The settings item of the program menu (the item above Exit): the settings window, as the
-		/// ShowConfigWindow command shows it.
+		/// The "Open last document" item of the program menu: the newest of the recent documents.
 		/// </summary>
 		private void MenuItem_Click(object sender, RoutedEventArgs e)
 		{
-			cmdbShowConfigWindow_Executed(sender, null);
+			miOpenLastDoc_Click(sender, e);
 		}
 
 		/// <summary>

@@ -772,16 +772,19 @@ namespace BraneTia
 
         private void miExportToVirtualPrinter_Click(object sender, RoutedEventArgs e)
         {
+            this.btnSavePage_Click(null, null);
             this.pageExplorer.PrintPages();
         }
 
         private void miExportToXps_Click(object sender, RoutedEventArgs e)
         {
+            this.btnSavePage_Click(null, null);
             this.pageExplorer.ExportToXps();
         }
 
         private void miExportToJpg_Click(object sender, RoutedEventArgs e)
         {
+            this.btnSavePage_Click(null, null);
             this.pageExplorer.ExportToJpeg();
         }
 
@@ -1018,8 +1021,7 @@ namespace BraneTia
         {
             if (!this.pageExplorer.CanGoPrevPage())
                 return;
-            // The board is kept in its page before PageChanged loads the other page over it.
-            this.btnSavePage_Click(sender, e);
+            // pageExplorer_PageChanged keeps the board in its page before it loads the other one.
             this.pageExplorer.GoPrevPage(this.CurSli);
         }
 
@@ -1027,7 +1029,6 @@ namespace BraneTia
         {
             if (!this.pageExplorer.CanGoNextPage())
                 return;
-            this.btnSavePage_Click(sender, e);
             this.pageExplorer.GoNextPage(this.CurSli);
         }
 
@@ -1110,8 +1111,9 @@ namespace BraneTia
             }
 
             // The page's picture at the board's size on white. A VisualBrush is drawn so that the
-            // board's place in the window does not shift the picture.
-            Size size = new Size(this.canvas.ActualWidth, this.canvas.ActualHeight);
+            // board's place in the window does not shift the picture. The board's own size: a board
+            // loaded while the desktop mode hides it has not been laid out (ActualWidth 0).
+            Size size = new Size(this.canvas.Width, this.canvas.Height);
             VisualBrush board = new VisualBrush(this.canvas);
             board.ViewboxUnits = BrushMappingMode.Absolute;
             board.Viewbox = new Rect(size);
