@@ -716,6 +716,8 @@ namespace BraneTia
                 {
                     if (this.curDcan != null)
                         this.curDcan.Undo();
+                    // The board's own Ctrl+Z would undo a second time.
+                    e.Handled = true;
                 }
                 else if (e.Key == Key.R)
                 {
