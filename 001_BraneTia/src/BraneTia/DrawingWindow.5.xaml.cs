@@ -98,14 +98,14 @@ namespace BraneTia
                     FrameworkElement newFE = (FrameworkElement)XamlReader.Parse(strFwWorS);
                     ((ItemDesc)newFE.Tag).SetTarget(newFE);
 
-                    this.canvas.Children.Add(newFE);
+                    this.curDcan.Children.Add(newFE);
                     uiSel.Add(newFE);
                 }
             }
             ReadOnlyCollection<UIElement> roc = new ReadOnlyCollection<UIElement>(uiSel);
             // Selecting the clones replaces the old selection, so later commands act on the
             // copies.
-            canvas.Select(scSel, roc);
+            curDcan.Select(scSel, roc);
             if (canvas.IsModified == false)
             {
                 canvas.IsModified = true;
