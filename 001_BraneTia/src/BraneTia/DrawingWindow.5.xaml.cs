@@ -1235,26 +1235,10 @@ namespace BraneTia
 
             // A pinch scales the zoom as the navigator's buttons do (MyAnimation);
             // zoomView_ScrollChanged keeps the middle of the view in place.
-            ScaleTransform scale = this.BoardScale();
+            ScaleTransform scale = MyAnimation.ScaleOf(this.canvas);
             scale.ScaleX *= delta.Scale.X;
             scale.ScaleY *= delta.Scale.Y;
             e.Handled = true;
-        }
-
-        /// <summary>
-        /// The board's zoom is its LayoutTransform. A transform that is not a changeable
-        /// ScaleTransform (the frozen identity at first) is replaced by one of the same scale.
-        /// </summary>
-        private ScaleTransform BoardScale()
-        {
-            ScaleTransform scale = this.canvas.LayoutTransform as ScaleTransform;
-            if (scale == null || scale.IsFrozen)
-            {
-                Matrix m = this.canvas.LayoutTransform.Value;
-                scale = new ScaleTransform(m.M11, m.M22);
-                this.canvas.LayoutTransform = scale;
-            }
-            return scale;
         }
 
         private void btnResetZoom_Click(object sender, RoutedEventArgs e)

@@ -53,13 +53,7 @@ namespace BraneTia
             else
                 return;
 
-            ScaleTransform scale = this.target.LayoutTransform as ScaleTransform;
-            if (scale == null || scale.IsFrozen)
-            {
-                Matrix m = this.target.LayoutTransform.Value;
-                scale = new ScaleTransform(m.M11, m.M22);
-                this.target.LayoutTransform = scale;
-            }
+            ScaleTransform scale = ScaleOf(this.target);
 
             // A step started while another still runs goes on from the scale shown now. The end
             // value is set as the base value first and the animation stops at the end, so the
@@ -71,6 +65,22 @@ namespace BraneTia
                 new DoubleAnimation(fromX, fromX * factor, this.duration) { FillBehavior = FillBehavior.Stop });
             scale.BeginAnimation(ScaleTransform.ScaleYProperty,
                 new DoubleAnimation(fromY, fromY * factor, this.duration) { FillBehavior = FillBehavior.Stop });
+        }
+
+        /// <summary>
+        /// The target's zoom, its LayoutTransform. A transform that is not a changeable
+        /// ScaleTransform (the frozen identity at first) is replaced by one of the same scale.
+        /// </summary>
+        internal static ScaleTransform ScaleOf(FrameworkElement target)
+        {
+            ScaleTransform scale = target.LayoutTransform as ScaleTransform;
+            if (scale == null || scale.IsFrozen)
+            {
+                Matrix m = target.LayoutTransform.Value;
+                scale = new ScaleTransform(m.M11, m.M22);
+                target.LayoutTransform = scale;
+            }
+            return scale;
         }
     }
 }
