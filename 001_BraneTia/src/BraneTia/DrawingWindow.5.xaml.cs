@@ -1110,23 +1110,8 @@ namespace BraneTia
                     ((ISelectable)ui).IsSelected = false;
             }
 
-            // The page's picture at the board's size on white. A VisualBrush is drawn so that the
-            // board's place in the window does not shift the picture. The board's own size: a board
-            // loaded while the desktop mode hides it has not been laid out (ActualWidth 0).
-            Size size = new Size(this.canvas.Width, this.canvas.Height);
-            VisualBrush board = new VisualBrush(this.canvas);
-            board.ViewboxUnits = BrushMappingMode.Absolute;
-            board.Viewbox = new Rect(size);
-            DrawingVisual paper = new DrawingVisual();
-            using (DrawingContext dc = paper.RenderOpen())
-            {
-                dc.DrawRectangle(Brushes.White, null, new Rect(size));
-                dc.DrawRectangle(board, null, new Rect(size));
-            }
-            RenderTargetBitmap picture = new RenderTargetBitmap((int)size.Width, (int)size.Height, 96, 96, PixelFormats.Pbgra32);
-            picture.Render(paper);
-
-            this.imgPrint.Source = picture;
+            // The page's picture at the board's own size on white, as the page panel draws it.
+            this.imgPrint.Source = PageExplorerWindow.RenderBoard(this.canvas);
             this.popupPrint.IsOpen = true;
         }
 

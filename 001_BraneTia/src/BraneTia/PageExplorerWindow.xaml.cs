@@ -224,10 +224,11 @@ namespace BraneTia
         }
 
         /// <summary>
-        /// The board drawn on white at its own size, one pixel a unit. A board outside the window is
-        /// laid out first.
+        /// The board drawn on white at its own size (Width, Height: a board loaded while the desktop
+        /// mode hides it has no ActualWidth), one pixel a unit. A board outside the window is laid out
+        /// first.
         /// </summary>
-        private static BitmapSource RenderBoard(DrawingCanvas board)
+        internal static BitmapSource RenderBoard(DrawingCanvas board)
         {
             Size size = new Size(board.Width, board.Height);
             if (VisualTreeHelper.GetParent(board) == null)
