@@ -868,8 +868,6 @@ namespace BraneTia
 		#endregion
 
 		#region File Menu
-		private const string DocuFileFilter = "EduPen7 Document (*.ep7)|*.ep7";
-
 		/// <summary>
 		/// A new, empty document: the current one is saved first if wanted, then the new one's file
 		/// is chosen, written with no page and opened in the page panel, and a fresh board becomes
@@ -887,7 +885,7 @@ namespace BraneTia
 			SaveFileDialog dlg = new SaveFileDialog();
 			dlg.Title = "New document";
 			dlg.DefaultExt = ".ep7";
-			dlg.Filter = DocuFileFilter;
+			dlg.Filter = PageExplorerWindow.DocuFileFilter;
 			if (dlg.ShowDialog() != true)
 				return;
 
@@ -907,7 +905,7 @@ namespace BraneTia
 		{
 			OpenFileDialog dlg = new OpenFileDialog();
 			dlg.DefaultExt = ".ep7";
-			dlg.Filter = DocuFileFilter;
+			dlg.Filter = PageExplorerWindow.DocuFileFilter;
 			if (dlg.ShowDialog() == true)
 			{
 				pageExplorer.OpenDocuFile(dlg.FileName);
@@ -926,30 +924,19 @@ namespace BraneTia
 		}
 
 		/// <summary>
-		/// PageExplorerWindow has no "save as": the document is saved where it is (the file just
-		/// written heads MRUFiles), copied to the chosen name and opened from there, so later saves
-		/// go to the new file.
+		/// The board goes into its page, then every page into the chosen file, which later saves
+		/// go to.
 		/// </summary>
 		private void miSaveAs_Click(object sender, RoutedEventArgs e)
 		{
 			SaveFileDialog dlg = new SaveFileDialog();
 			dlg.DefaultExt = ".ep7";
-			dlg.Filter = DocuFileFilter;
+			dlg.Filter = PageExplorerWindow.DocuFileFilter;
 			if (dlg.ShowDialog() != true)
 				return;
 
-			// The margin allows for file systems that keep the write time in 2-second steps.
-			DateTime started = DateTime.Now.AddSeconds(-2);
-			miSave_Click(null, null);
-			// Nothing written: a document never saved whose own name dialog was cancelled.
-			if (pageExplorer.MRUFiles.Count == 0 || System.IO.File.GetLastWriteTime(pageExplorer.MRUFiles[0]) < started)
-				return;
-
-			string saved = pageExplorer.MRUFiles[0];
-			if (!string.Equals(saved, dlg.FileName, StringComparison.OrdinalIgnoreCase))
-				System.IO.File.Copy(saved, dlg.FileName, true);
-			pageExplorer.OpenDocuFile(dlg.FileName);
-			ShowPageExplorer();
+			btnSavePage_Click(null, null);
+			pageExplorer.SaveToFile(dlg.FileName);
 		}
 
 		/// <summary>

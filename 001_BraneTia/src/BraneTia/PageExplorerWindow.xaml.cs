@@ -43,7 +43,7 @@ namespace BraneTia
         /// </summary>
         public event PageChangedHandler PageChanged;
 
-        private const string DocuFileFilter = "EduPen7 Document (*.ep7)|*.ep7";
+        internal const string DocuFileFilter = "EduPen7 Document (*.ep7)|*.ep7";
         private const int MaxMRUFiles = 10;
         private const int ThumbnailWidth = 320;
 
@@ -317,16 +317,25 @@ namespace BraneTia
         /// </summary>
         public void SaveToFile()
         {
-            if (mDocuFilePath == null)
+            string path = mDocuFilePath;
+            if (path == null)
             {
                 SaveFileDialog dialog = new SaveFileDialog();
                 dialog.DefaultExt = ".ep7";
                 dialog.Filter = DocuFileFilter;
                 if (dialog.ShowDialog() != true)
                     return;
-                mDocuFilePath = dialog.FileName;
+                path = dialog.FileName;
             }
+            SaveToFile(path);
+        }
 
+        /// <summary>
+        /// Writes every page to the given file, which becomes the open document ("save as").
+        /// </summary>
+        public void SaveToFile(string path)
+        {
+            mDocuFilePath = path;
             XElement root = new XElement("EduPen7Document");
             foreach (ScheduleListItem sli in spPages.Children)
             {
@@ -336,9 +345,9 @@ namespace BraneTia
                                       new XAttribute("CreateTime", sli.CreateTime),
                                       sli.XamlCanvas));
             }
-            new XDocument(root).Save(mDocuFilePath);
+            new XDocument(root).Save(path);
 
-            AddToMRU(mDocuFilePath);
+            AddToMRU(path);
         }
 
         public void OpenLastFile()
