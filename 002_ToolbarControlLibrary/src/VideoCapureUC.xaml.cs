@@ -21,8 +21,8 @@ namespace ToolbarControlLibrary
         }
 
         /// <summary>
-        /// Detaches the presenter from the grid; the field still holds it so the next Loaded adds
-        /// it back.
+        /// Detaches the presenter from the grid; the field still holds it so that RestorePresenter
+        /// (after the save, or the next Loaded) adds it back.
         /// </summary>
         public void PrepareToSave()
         {
@@ -43,11 +43,20 @@ namespace ToolbarControlLibrary
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            RestorePresenter();
+        }
+
+        /// <summary>
+        /// Leaves the grid holding this control's own presenter only (a clone's XAML brings a copy).
+        /// </summary>
+        public void RestorePresenter()
+        {
             if (visualPresenter == null)
                 {
 				visualPresenter = new VisualPresenterCtrl();
                 }
             
+           (Content as Grid).Children.Clear();
            (Content as Grid).Children.Add(visualPresenter);
         }
     }

@@ -384,7 +384,8 @@ namespace BraneTia
         }
 
         /// <summary>
-        /// Only DragObject payloads are handled. If the payload carries XAML, a toolbar item is
+        /// A drop without a DragObject (files dropped from outside) is taken as an array payload of
+        /// its DataFormats.FileDrop. If the payload carries XAML, a toolbar item is
         /// created at the drop point. Otherwise the main window is first asked to import the data
         /// as a document, and an array payload is then opened as dropped files.
         /// </summary>
@@ -394,11 +395,10 @@ namespace BraneTia
             DragObject dragObject = e.Data.GetData(typeof(DragObject)) as DragObject;
             if (dragObject == null)
             {
-                return;
+                dragObject = new DragObject { Data = e.Data.GetData(DataFormats.FileDrop) };
             }
 
-            // The null check is repeated here although the early return above has already excluded
-            // null.
+            // The null check is repeated here although dragObject is never null at this point.
             if (dragObject != null && !string.IsNullOrEmpty(dragObject.Xaml))
             {
                 Point position = e.GetPosition(this);
@@ -421,6 +421,7 @@ namespace BraneTia
                     System.Array arr = (System.Array)e.Data.GetData(DataFormats.FileDrop);
 
                     m_DelegateOpenDropFiles.Invoke(arr, e.GetPosition(this));
+                    e.Handled = true; // a layer's drop does not reach the board under it as well
 
                     this.IsModified = true;
                 }

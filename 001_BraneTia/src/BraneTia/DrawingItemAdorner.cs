@@ -269,10 +269,10 @@ namespace BraneTia
                 ((RotateTransform)oldTfm.Children[0]).Angle = 0;
                 ((ScaleTransform)oldTfm.Children[1]).ScaleX = 1;
                 ((ScaleTransform)oldTfm.Children[1]).ScaleY = 1;
-                // Any transform past the third one is dropped, so a maximized item is left with
-                // only its translation.
+                // The fourth transform (the flips' matrix) is reset, not dropped, so a maximized
+                // item is left with only its translation and the flips still find it.
                 if (oldTfm.Children.Count > 3)
-                    oldTfm.Children.RemoveAt(3);
+                    oldTfm.Children[3] = new MatrixTransform(Matrix.Identity);
 
                 tag.NormalStateBounds = new Rect(((TranslateTransform)oldTfm.Children[2]).X,
                     ((TranslateTransform)oldTfm.Children[2]).Y, ele.Width, ele.Height);

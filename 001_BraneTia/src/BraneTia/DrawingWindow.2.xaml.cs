@@ -637,7 +637,7 @@ namespace BraneTia
                 else if (element is System.Windows.Controls.Frame)
                 {
                     ItemDesc idesc = (ItemDesc)element.Tag;
-                    if (idesc != null)
+                    if (idesc != null && idesc.ContentData != null) // a web item whose address was cancelled has none
                     {
                         Uri uri = new Uri(idesc.ContentData);
                         if (uri.IsFile == true)
@@ -669,6 +669,7 @@ namespace BraneTia
                     DrawingCanvas layer = (DrawingCanvas)((DesignerItem)element).Content;
                     ((DesignerItem)element).ControlCmd = item_ControlCmd;
                     mDCans.Add(layer);
+                    layer.SelectionChanged += new EventHandler(canvas_SelectionChanged);
                     // The layer's Tag is its button's place in wpSubBoards (NewLayerBtn_Click); BoardIndex is 1 for every layer.
                     System.Windows.Controls.Button btn = this.wpSubBoards.Children[(int)layer.Tag] as System.Windows.Controls.Button;
                     btn.Tag = layer;

@@ -266,6 +266,7 @@ namespace BraneTia
             }
         
             // Make active canvas 
+            this.curDcan = dCanvas;
             dCanvas.IsHitTestVisible = true;
             dCanvas.BrushType = MyBrushTypes.PenBrush;
             dCanvas.EditingMode = InkCanvasEditingMode.Ink;
@@ -298,6 +299,7 @@ namespace BraneTia
             // The layer sits in a DesignerItem frame: NewLayerBtn_Click and item_ControlCmd work on dCan.Parent.
             canvas.Children.Add(new DesignerItem { Content = dCan, ControlCmd = item_ControlCmd });
             mDCans.Add(dCan);
+            dCan.SelectionChanged += new EventHandler(canvas_SelectionChanged);
 
             // Later tool and colour changes act on curDcan, so the newest layer becomes the
             // target.

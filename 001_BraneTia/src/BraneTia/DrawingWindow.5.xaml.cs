@@ -202,21 +202,13 @@ namespace BraneTia
                 FrameworkElement adornedItem = adorner.AdornedItem as FrameworkElement;
                 items.Add(adornedItem);
             }
-            // Each item moves up one slot in the Children order; an item already last stays put.
+            // Each item moves up one step in its board's ZIndex order; an item already on top stays put.
             for (int i = 0; i < items.Count; ++i)
             {
-                UIElement ui = items[i];
                 // Items are processed in selection order, so two adjacent selected items may swap
                 // rather than both move up.
-                int z = this.canvas.Children.IndexOf(ui);
-                if (z != this.canvas.Children.Count - 1)
-                {
-                    this.canvas.Children.Remove(ui);
-                    this.canvas.Children.Insert(z + 1, ui);
-                }
+                this.curDcan.MoveZOrderByOneStep(items[i], true);
             }
-            // Children order is the source of truth here, and adjustZIndex brings ZIndex values
-            // back in line with it.
             this.adjustZIndex();
         }
 
@@ -250,14 +242,8 @@ namespace BraneTia
             }
             for (int i = 0; i < items.Count; ++i)
             {
-                UIElement ui = items[i];
-                int z = this.canvas.Children.IndexOf(ui);
-                // An item at index 0 is already at the bottom and is left alone.
-                if (z != 0)
-                {
-                    this.canvas.Children.Remove(ui);
-                    this.canvas.Children.Insert(z - 1, ui);
-                }
+                // An item at ZIndex 0 is already at the bottom and is left alone.
+                this.curDcan.MoveZOrderByOneStep(items[i], false);
             }
             this.adjustZIndex();
         }

@@ -482,11 +482,13 @@ namespace BraneTia
         /// <summary>
         /// While region-erase mode is armed, the next selection change is taken as the region to
         /// erase instead of a selection to edit. The mode is disarmed whether the user confirms or
-        /// cancels, so one armed erase handles one selection.
+        /// cancels, so one armed erase handles one selection. The board whose selection changes
+        /// becomes the current board, which the edit commands act on.
         /// </summary>
         private void canvas_SelectionChanged(object sender, EventArgs e)
         {
             DrawingCanvas canvas = (DrawingCanvas)sender;
+            this.curDcan = canvas;
             
             if (IsRegionEraser)
             {

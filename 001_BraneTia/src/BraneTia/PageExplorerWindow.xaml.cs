@@ -100,9 +100,11 @@ namespace BraneTia
             Dictionary<DocumentViewer, IDocumentPaginatorSource> documents = can.Children.OfType<DocumentViewer>().ToDictionary(v => v, v => v.Document);
             can.PrepareToSave();
             sli.XamlCanvas = XamlWriter.Save(can);
-            // A board saved in place stays on show, so its viewers get their documents back.
+            // A board saved in place stays on show, so its viewers get their documents back and its webcams their presenters.
             foreach (KeyValuePair<DocumentViewer, IDocumentPaginatorSource> d in documents)
                 d.Key.Document = d.Value;
+            foreach (ToolbarControlLibrary.VideoCapureUC v in can.Children.OfType<ToolbarControlLibrary.VideoCapureUC>())
+                v.RestorePresenter();
             sli.IconPath = MakeThumbnail(picture);
         }
 
