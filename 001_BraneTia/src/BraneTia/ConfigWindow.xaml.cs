@@ -220,22 +220,33 @@ namespace BraneTia
 		#endregion
 
 		#region Eraser Size
-		/// <summary>
-		/// Unlike the combo box handlers, the slider handlers have no IsLoaded guard, so the first
-		/// value set during loading is also written to AppConfig.
-		/// </summary>
 		private void sliderEraserMin_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
 		{
+			if (!this.IsLoaded)
+			{
+				return;
+			}
+
 			AppConfig.EraserSizeMin = (int)e.NewValue;
 		}
 
 		private void sliderEraserSizeStep_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
 		{
+			if (!this.IsLoaded)
+			{
+				return;
+			}
+
 			AppConfig.EraserSizeStep = (int)e.NewValue;
 		}
 
 		private void sliderHandEraserSize_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
 		{
+			if (!this.IsLoaded)
+			{
+				return;
+			}
+
 			AppConfig.HandEraserSize = (int)e.NewValue;
 		}
 		#endregion

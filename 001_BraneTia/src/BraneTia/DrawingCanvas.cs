@@ -89,7 +89,7 @@ namespace BraneTia
             SelectionMoving += new InkCanvasSelectionEditingEventHandler(MyInkCanvas_SelectionMovingOrResizing);
             SelectionResizing += new InkCanvasSelectionEditingEventHandler(MyInkCanvas_SelectionMovingOrResizing);
             SelectionChanged += new EventHandler(DrawingCanvas_SelectionChanged);
-            this.MouseUp += new MouseButtonEventHandler(MyInkCanvas_MouseUp);
+            this.PreviewMouseUp += new MouseButtonEventHandler(MyInkCanvas_MouseUp); // the board handles MouseUp while inking
 
             // drag and drop by manipulation
             this.ManipulationStarting += new EventHandler<ManipulationStartingEventArgs>(DrawingCanvas_ManipulationStarting);
@@ -936,9 +936,10 @@ namespace BraneTia
         }
 
         // if user clicks directly on the canvas, then clear the other ItemAdorner
-        // if any
+        // if any; each press starts its own undo step, apart from a toolbar or menu change before it
         protected override void OnPreviewMouseLeftButtonDown(MouseButtonEventArgs e)
         {
+            _editingOperationCount++;
             ClearAdornerLayer();
             base.OnPreviewMouseLeftButtonDown(e);
         }

@@ -685,6 +685,7 @@ namespace BraneTia
         #region etc.. Event Handled Methods
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            this.SavePenBrushPalette(); // LoadPenBrushPalette reads it back at the next start
         }
 
         private void prepareToCloseTimer_Tick(object sender, EventArgs e)
@@ -726,9 +727,6 @@ namespace BraneTia
                         this.curDcan.Redo();
                 }
                 else if (e.Key == Key.T)
-                {
-                }
-                else
                 {
                     this.canvas.BrushType = MyBrushTypes.TextBrush;
                 }

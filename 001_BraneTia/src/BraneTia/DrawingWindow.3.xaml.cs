@@ -922,6 +922,8 @@ namespace BraneTia
                         this.popupLayers.IsOpen = false;
                         break;
                 }
+                // The Desktop toggle (bound to IsDesktopMode) follows a mode set in code.
+                this.btnMode.GetBindingExpression(ToggleButton.IsCheckedProperty).UpdateTarget();
             }
         }      
 
@@ -951,18 +953,22 @@ namespace BraneTia
             double scrW = System.Windows.SystemParameters.FullPrimaryScreenWidth;
             double scrH = System.Windows.SystemParameters.FullPrimaryScreenHeight;
             
-            // Both toolbars are stacked vertically for side docking. The screen sizes read above
-            // are not used.
+            // Both toolbars are stacked vertically for side docking, in columns no higher than the
+            // screen, from the top of the left edge.
             this.wpTbarMain1.Orientation = Orientation.Vertical;
             this.wpTbarMain2.Orientation = Orientation.Vertical;
+            this.tbarMain.MaxHeight = scrH;
+            Canvas.SetLeft(this.tbarMain, 0);
+            Canvas.SetTop(this.tbarMain, 0);
         }
 
         private void btnDockToRight_Click(object sender, RoutedEventArgs e)
         {
             double scrW = System.Windows.SystemParameters.FullPrimaryScreenWidth;
-            double scrH = System.Windows.SystemParameters.FullPrimaryScreenHeight;
-            this.wpTbarMain1.Orientation = Orientation.Vertical;
-            this.wpTbarMain2.Orientation = Orientation.Vertical;
+            // Docked as to the left, then moved against the right edge by its width in columns.
+            btnDockToLeft_Click(sender, e);
+            this.tbarMain.UpdateLayout();
+            Canvas.SetLeft(this.tbarMain, scrW - this.tbarMain.ActualWidth);
         }
 
         private void btnTBarDockTop_Click(object sender, RoutedEventArgs e)

@@ -91,7 +91,7 @@ namespace BraneTia
 
 		/// <summary>
 		/// Each access opens the per-user key, or creates it if missing. The point is stored as its
-		/// invariant string, and the default (300, 0) is used when no value exists. A stored string
+		/// invariant string (as Point.Parse reads it), and the default (300, 0) is used when no value exists. A stored string
 		/// that is not a point makes Point.Parse throw.
 		/// </summary>
 		private Point RegistryMainToolBarPosition
@@ -103,7 +103,7 @@ namespace BraneTia
 					regKey = Registry.CurrentUser.CreateSubKey(strRootKey);
 
 				Point p = new Point(300, 0);
-				return Point.Parse((string)regKey.GetValue("MainToolBarPosition", p.ToString()));
+				return Point.Parse((string)regKey.GetValue("MainToolBarPosition", p.ToString(System.Globalization.CultureInfo.InvariantCulture)));
 			}
 
 			set
@@ -112,7 +112,7 @@ namespace BraneTia
 				if (regKey == null)
 					regKey = Registry.CurrentUser.CreateSubKey(strRootKey);
 
-				regKey.SetValue("MainToolBarPosition", value.ToString());
+				regKey.SetValue("MainToolBarPosition", value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			}
 		}
 
@@ -266,14 +266,14 @@ namespace BraneTia
 				if (regKey == null)
 					regKey = Registry.CurrentUser.CreateSubKey(strRootKey);
 				Rect r = new Rect(0, 0, 0, 0);
-				return Rect.Parse((string)regKey.GetValue("MainToolBarPlacementRect", r.ToString()));
+				return Rect.Parse((string)regKey.GetValue("MainToolBarPlacementRect", r.ToString(System.Globalization.CultureInfo.InvariantCulture)));
 			}
 			set
 			{
 				RegistryKey regKey = Registry.CurrentUser.OpenSubKey(strRootKey, true);
 				if (regKey == null)
 					regKey = Registry.CurrentUser.CreateSubKey(strRootKey);
-				regKey.SetValue("MainToolBarPlacementRect", value.ToString());
+				regKey.SetValue("MainToolBarPlacementRect", value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			}
 		}
 
@@ -286,7 +286,7 @@ namespace BraneTia
 					regKey = Registry.CurrentUser.CreateSubKey(strRootKey);
 
 				Point p = new Point(300, 0);
-				return Point.Parse((string)regKey.GetValue("SubBoardBarPosition", p.ToString()));
+				return Point.Parse((string)regKey.GetValue("SubBoardBarPosition", p.ToString(System.Globalization.CultureInfo.InvariantCulture)));
 			}
 
 			set
@@ -295,7 +295,7 @@ namespace BraneTia
 				if (regKey == null)
 					regKey = Registry.CurrentUser.CreateSubKey(strRootKey);
 
-				regKey.SetValue("SubBoardBarPosition", value.ToString());
+				regKey.SetValue("SubBoardBarPosition", value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			}
 		}
 
@@ -307,14 +307,14 @@ namespace BraneTia
 				if (regKey == null)
 					regKey = Registry.CurrentUser.CreateSubKey(strRootKey);
 				Rect r = new Rect(0, 0, 0, 0);
-				return Rect.Parse((string)regKey.GetValue("SubBoardBarPlacementRect", r.ToString()));
+				return Rect.Parse((string)regKey.GetValue("SubBoardBarPlacementRect", r.ToString(System.Globalization.CultureInfo.InvariantCulture)));
 			}
 			set
 			{
 				RegistryKey regKey = Registry.CurrentUser.OpenSubKey(strRootKey, true);
 				if (regKey == null)
 					regKey = Registry.CurrentUser.CreateSubKey(strRootKey);
-				regKey.SetValue("SubBoardBarPlacementRect", value.ToString());
+				regKey.SetValue("SubBoardBarPlacementRect", value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			}
 		}
 
