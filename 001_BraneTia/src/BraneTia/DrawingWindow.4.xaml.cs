@@ -861,17 +861,16 @@ namespace BraneTia
 				}
 			}
 
-			CurSli = pageExplorer.AddNewCanvas(canvas);
-			btnPrevPage.IsEnabled = pageExplorer.CanGoPrevPage();
-			btnNextPage.IsEnabled = pageExplorer.CanGoNextPage();
+			// The board goes into its page, and a blank page is added and shown (the page change sets Prev/Next).
+			pageExplorer.SaveAndAddNewPageAndGo(CurSli, canvas);
 		}
 		#endregion
 
 		#region File Menu
 		/// <summary>
 		/// A new, empty document: the current one is saved first if wanted, then the new one's file
-		/// is chosen, written with no page and opened in the page panel, and a fresh board becomes
-		/// its first page. PageExplorerWindow has no "new document" member, so the empty file (the
+		/// is chosen, written with no page and opened in the page panel, which gives it an empty
+		/// first page on a fresh board. PageExplorerWindow has no "new document" member, so the empty file (the
 		/// .ep7 form: a root element without Page elements) is written here.
 		/// </summary>
 		private void miNewDoc_Click(object sender, RoutedEventArgs e)
@@ -890,14 +889,8 @@ namespace BraneTia
 				return;
 
 			new System.Xml.Linq.XDocument(new System.Xml.Linq.XElement("EduPen7Document")).Save(dlg.FileName);
+			// Opening it gives it an empty first page and goes to it, on a fresh board.
 			pageExplorer.OpenDocuFile(dlg.FileName);
-
-			// A fresh board, as CopyDesign makes for an empty page.
-			CanvasCleanup(canvas);
-			DrawingCanvas can = new DrawingCanvas();
-			can.Background = canvas.Background;
-			CanvasInitialize(can, null);
-			CurSli = pageExplorer.AddNewCanvas(canvas);
 			ShowPageExplorer();
 		}
 

@@ -776,26 +776,31 @@ namespace BraneTia
 
         private void miExportToPng_Click(object sender, RoutedEventArgs e)
         {
+            this.btnSavePage_Click(null, null);
             this.pageExplorer.ExportToPng();
         }
 
         private void miExportToGif_Click(object sender, RoutedEventArgs e)
         {
+            this.btnSavePage_Click(null, null);
             this.pageExplorer.ExportToGif();
         }
 
         private void miExportToBmp_Click(object sender, RoutedEventArgs e)
         {
+            this.btnSavePage_Click(null, null);
             this.pageExplorer.ExportToBmp();
         }
 
         private void miExportToTiff_Click(object sender, RoutedEventArgs e)
         {
+            this.btnSavePage_Click(null, null);
             this.pageExplorer.ExportToTiff();
         }
 
         private void miExportToPdf_Click(object sender, RoutedEventArgs e)
         {
+            this.btnSavePage_Click(null, null);
             this.pageExplorer.ExportToPdf();
         }
 

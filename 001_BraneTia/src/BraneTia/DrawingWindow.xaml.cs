@@ -195,6 +195,16 @@ namespace BraneTia
             this.SizeChanged += new SizeChangedEventHandler(DrawingWindow_SizeChanged);
             this.LayoutRoot.MouseMove += new MouseEventHandler(curDcan_MouseMove);
 
+            // The Export menu's other formats; the view holds JPEG, XPS and Printer only.
+            string[] exportHeaders = { "PNG images", "GIF images", "BMP images", "TIFF images", "PDF document" };
+            RoutedEventHandler[] exportHandlers = { miExportToPng_Click, miExportToGif_Click, miExportToBmp_Click, miExportToTiff_Click, miExportToPdf_Click };
+            for (int i = 0; i < exportHeaders.Length; i++)
+            {
+                System.Windows.Controls.MenuItem miExport = new System.Windows.Controls.MenuItem { Header = exportHeaders[i] };
+                miExport.Click += exportHandlers[i];
+                this.miExports.Items.Add(miExport);
+            }
+
             RecordBtnUncheckHandler = new delegateRecordBtnUncheck(RecordBtnUncheckHandlerCB);
             // Touch.FrameReported is a static event, so this subscription keeps the window
             // reachable until it is removed.

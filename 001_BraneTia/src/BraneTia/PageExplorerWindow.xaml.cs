@@ -310,8 +310,10 @@ namespace BraneTia
             mDocuFilePath = path;
             AddToMRU(path);
 
-            if (spPages.Children.Count > 0)
-                GoToPage((ScheduleListItem)spPages.Children[0]);
+            // A document with no page (a new one) gets one empty page, so the board always has its page.
+            if (spPages.Children.Count == 0)
+                AddPage("Page 1", DateTime.Now, null);
+            GoToPage((ScheduleListItem)spPages.Children[0]);
         }
 
         /// <summary>
