@@ -1,20 +1,16 @@
 // Stand-in for the outside Fluent ribbon library (no registry serves it): only the members EduPen7 calls.
 using System.Windows;
-using System.Windows.Media;
 
 namespace Fluent
 {
     /// <summary>
-    /// A WPF Button that also shows a large icon (any object, e.g. an Image or a Grid) and a small
-    /// icon image above its content. Its look is in Themes/Generic.xaml.
+    /// A WPF Button that also shows a large icon (any object, e.g. an Image or a Grid) above its
+    /// content. Its look is in Themes/Generic.xaml.
     /// </summary>
     public class Button : System.Windows.Controls.Button
     {
         public static readonly DependencyProperty LargeIconProperty =
             DependencyProperty.Register("LargeIcon", typeof(object), typeof(Button));
-
-        public static readonly DependencyProperty IconProperty =
-            DependencyProperty.Register("Icon", typeof(ImageSource), typeof(Button));
 
         static Button()
         {
@@ -25,12 +21,6 @@ namespace Fluent
         {
             get { return GetValue(LargeIconProperty); }
             set { SetValue(LargeIconProperty, value); }
-        }
-
-        public ImageSource Icon
-        {
-            get { return (ImageSource)GetValue(IconProperty); }
-            set { SetValue(IconProperty, value); }
         }
     }
 }

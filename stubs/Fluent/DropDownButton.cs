@@ -8,7 +8,8 @@ namespace Fluent
 {
     /// <summary>
     /// A button showing its Header that opens a drop-down holding its child elements (its Items).
-    /// The template in Themes/Generic.xaml pairs a toggle button with the popup PART_Popup.
+    /// The template in Themes/Generic.xaml pairs a toggle button with the popup PART_Popup. A click
+    /// on a menu item inside closes the drop-down, as a drop-down menu does.
     /// </summary>
     public class DropDownButton : HeaderedItemsControl
     {
@@ -17,6 +18,17 @@ namespace Fluent
         static DropDownButton()
         {
             DefaultStyleKeyProperty.OverrideMetadata(typeof(DropDownButton), new FrameworkPropertyMetadata(typeof(DropDownButton)));
+        }
+
+        public DropDownButton()
+        {
+            AddHandler(System.Windows.Controls.MenuItem.ClickEvent, new RoutedEventHandler(OnItemClick), true);
+        }
+
+        private void OnItemClick(object sender, RoutedEventArgs e)
+        {
+            if (popup != null)
+                popup.IsOpen = false;
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace Fluent
             Button.LargeIconProperty.AddOwner(typeof(ToggleButton));
 
         public static readonly DependencyProperty IconProperty =
-            Button.IconProperty.AddOwner(typeof(ToggleButton));
+            DependencyProperty.Register("Icon", typeof(ImageSource), typeof(ToggleButton));
 
         static ToggleButton()
         {

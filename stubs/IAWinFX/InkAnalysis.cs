@@ -1,7 +1,7 @@
 // Stand-in for the Tablet PC ink analysis (IAWinFX), an operating-system handwriting recognizer these
 // machines lack: only the types and members EduPen7's DrawingCanvas.GetStrokesText uses. No recognizer
 // is installed, so the recognizer list is empty and analysis fails, and the caller's own
-// "recognizer not found" path runs.
+// "No recognizer supported" path runs.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -11,7 +11,6 @@ namespace System.Windows.Ink
     [Flags]
     public enum AnalysisModes
     {
-        None = 0,
         AutomaticReconciliationEnabled = 1
     }
 

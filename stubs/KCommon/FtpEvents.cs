@@ -22,9 +22,8 @@ namespace KCommon.Net.FTP
 
     public class FtpTransferResult
     {
-        public FtpTransferResult(Exception error) { Error = error; }
-        public bool IsSuccess { get { return Error == null; } }
-        public Exception Error { get; private set; }
+        public FtpTransferResult(Exception error) { IsSuccess = error == null; }
+        public bool IsSuccess { get; private set; }
     }
 
     public interface IFtpFileTransferArgs

@@ -1,6 +1,7 @@
 // Stand-in for the Windows Media Encoder 9 interop assembly (WMEncoderLib), a Windows component these
-// machines lack: only the types and members EduPen7's ConfigWindow uses. Creating the encoder fails as a
-// COM class that is not registered does, so the caller's own error path runs.
+// machines lack: only the types and members EduPen7's ConfigWindow uses. ConfigWindow creates the encoder
+// by its CLSID, which is not registered, so creating it fails and the caller's own error path runs; the
+// encoder's member fails in the same way.
 using System.Runtime.InteropServices;
 
 namespace WMEncoderLib
@@ -29,11 +30,6 @@ namespace WMEncoderLib
     {
         // REGDB_E_CLASSNOTREG
         private const int ClassNotRegistered = unchecked((int)0x80040154);
-
-        public WMEncoder()
-        {
-            throw NotInstalled();
-        }
 
         public IWMEncSourcePluginInfoManager SourcePluginInfoManager
         {

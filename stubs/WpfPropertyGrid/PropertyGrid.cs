@@ -14,13 +14,6 @@ namespace WpfPropertyGrid
 
     public class PropertyValueChangedEventArgs : EventArgs
     {
-        public PropertyValueChangedEventArgs(PropertyItem property)
-        {
-            Property = property;
-        }
-
-        /// <summary>The row whose value was written.</summary>
-        public PropertyItem Property { get; }
     }
 
     /// <summary>
@@ -57,7 +50,7 @@ namespace WpfPropertyGrid
         {
             foreach (PropertyItem property in properties)
                 property.Refresh();
-            PropertyValueChanged?.Invoke(this, new PropertyValueChangedEventArgs(item));
+            PropertyValueChanged?.Invoke(this, new PropertyValueChangedEventArgs());
         }
 
         private void Build()

@@ -190,7 +190,12 @@ namespace OnScreenKeyboard
         private void CheckCapsLockState()
         {
             bool caps = GetKeyState(VK_CAPITAL) == -127 ? true : false;                         
+            // Synced with the handlers off, as in WindowLoaded, so the sync sends no Caps Lock press.
+            CapsLk.Checked -= new RoutedEventHandler(CapsLk_CheckedChanged);
+            CapsLk.Unchecked -= new RoutedEventHandler(CapsLk_CheckedChanged);
             CapsLk.IsChecked = caps;
+            CapsLk.Checked += new RoutedEventHandler(CapsLk_CheckedChanged);
+            CapsLk.Unchecked += new RoutedEventHandler(CapsLk_CheckedChanged);
         }
        
 
