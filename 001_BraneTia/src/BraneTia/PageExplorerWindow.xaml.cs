@@ -109,14 +109,13 @@ namespace BraneTia
         }
 
         /// <summary>
-        /// Saves the board into its page (into a new page when it has none), then adds an empty page
-        /// at the end and goes to it.
+        /// Adds an empty page at the end and goes to it. A board in a page is saved into it by the page
+        /// change (the main window's PageChanged saves the board it leaves); a board with no page
+        /// first becomes a new page.
         /// </summary>
         public void SaveAndAddNewPageAndGo(ScheduleListItem sli, DrawingCanvas can)
         {
-            if (sli != null)
-                SaveCanvas(sli, can);
-            else
+            if (sli == null)
                 AddNewCanvas(can);
 
             GoToPage(AddPage("Page " + (spPages.Children.Count + 1), DateTime.Now, null));
