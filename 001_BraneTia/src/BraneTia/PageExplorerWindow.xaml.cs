@@ -84,7 +84,7 @@ namespace BraneTia
         /// </summary>
         public ScheduleListItem AddNewCanvas(DrawingCanvas can)
         {
-            ScheduleListItem sli = AddPage("Page " + (spPages.Children.Count + 1), DateTime.Now, null);
+            ScheduleListItem sli = AddEmptyPage();
             SaveCanvas(sli, can);
             Select(sli);
             return sli;
@@ -118,7 +118,7 @@ namespace BraneTia
             if (sli == null)
                 AddNewCanvas(can);
 
-            GoToPage(AddPage("Page " + (spPages.Children.Count + 1), DateTime.Now, null));
+            GoToPage(AddEmptyPage());
         }
 
         public void GoPrevPage(ScheduleListItem sli)
@@ -170,6 +170,14 @@ namespace BraneTia
             // picture's place: the board's brush is drawn in that box.
             sli.imgIcon.Height = 90;
             return sli;
+        }
+
+        /// <summary>
+        /// An empty page at the end, named by its number.
+        /// </summary>
+        private ScheduleListItem AddEmptyPage()
+        {
+            return AddPage("Page " + (spPages.Children.Count + 1), DateTime.Now, null);
         }
 
         void sli_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -311,7 +319,7 @@ namespace BraneTia
 
             // A document with no page (a new one) gets one empty page, so the board always has its page.
             if (spPages.Children.Count == 0)
-                AddPage("Page 1", DateTime.Now, null);
+                AddEmptyPage();
             GoToPage((ScheduleListItem)spPages.Children[0]);
         }
 
