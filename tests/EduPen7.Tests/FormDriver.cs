@@ -15,6 +15,7 @@ namespace EduPen7.Tests
         public readonly Form Form;
         public readonly List<string> Messages = new List<string>();
         public string FileNameAnswer;
+        public bool CancelFileName;
         private readonly Timer dialogWatch = new Timer { Interval = 50 };
 
         public FormDriver(Form form)
@@ -84,7 +85,8 @@ namespace EduPen7.Tests
         }
 
         /// <summary>
-        /// Message boxes are recorded and closed; NewFileNameForm gets FileNameAnswer and OK.
+        /// Message boxes are recorded and closed; NewFileNameForm gets FileNameAnswer and OK, or is
+        /// closed without OK when CancelFileName is set.
         /// </summary>
         private void AnswerDialogs()
         {
@@ -101,7 +103,10 @@ namespace EduPen7.Tests
                 else if (open is BraneTia.NewFileNameForm)
                 {
                     open.Controls["textFileName"].Text = FileNameAnswer;
-                    ((Button)open.Controls["btnOk"]).PerformClick();
+                    if (CancelFileName)
+                        open.Close();
+                    else
+                        ((Button)open.Controls["btnOk"]).PerformClick();
                 }
             }
         }

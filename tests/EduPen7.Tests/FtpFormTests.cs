@@ -32,10 +32,12 @@ namespace EduPen7.Tests
         public void ConnectShowsRemoteRootAndRemembersTheServer()
         {
             File.WriteAllText(Path.Combine(server.RemoteRoot, "root.txt"), "root");
+            File.WriteAllText(Path.Combine(server.RemoteRoot, "수업.txt"), "lesson");
             using (FormDriver ftp = ConnectedForm())
             {
                 Assert.Equal("/", ftp.Get<System.Windows.Forms.TextBox>("textRemotePath").Text);
                 Assert.Contains("root.txt", ftp.Names("listViewRemote"));
+                Assert.Contains("수업.txt", ftp.Names("listViewRemote"));
                 Assert.False(ftp.Get<System.Windows.Forms.Button>("btnConnect").Enabled);
                 Assert.NotEmpty(ftp.Get<System.Windows.Forms.ListBox>("listFTPTrace").Items);
             }
@@ -99,6 +101,33 @@ namespace EduPen7.Tests
                 ftp.Click("DeleteRemote");
                 Assert.DoesNotContain("renamed.txt", ftp.Names("listViewRemote"));
                 Assert.False(File.Exists(Path.Combine(server.RemoteRoot, "renamed.txt")));
+            }
+        }
+
+        [Fact]
+        public void EditsOnTheParentRowNoRowOrACancelledNameChangeNothing()
+        {
+            File.WriteAllText(Path.Combine(server.RemoteRoot, "keep.txt"), "keep");
+            using (FormDriver ftp = ConnectedForm())
+            {
+                ftp.Select("listViewRemote", "..");
+                ftp.Click("DeleteRemote");
+                ftp.FileNameAnswer = "parent.txt";
+                ftp.Click("Rename");
+                ftp.List("listViewRemote").SelectedItems.Clear();
+                ftp.Click("DeleteRemote");
+                ftp.Click("Rename");
+
+                ftp.CancelFileName = true;
+                ftp.FileNameAnswer = "cancelled.txt";
+                ftp.Select("listViewRemote", "keep.txt");
+                ftp.Click("Rename");
+                ftp.Click("CreateRemoteFile");
+
+                Assert.Contains("keep.txt", ftp.Names("listViewRemote"));
+                Assert.True(File.Exists(Path.Combine(server.RemoteRoot, "keep.txt")));
+                Assert.False(File.Exists(Path.Combine(server.RemoteRoot, "cancelled.txt")));
+                Assert.DoesNotContain("parent.txt", ftp.Names("listViewRemote"));
             }
         }
 

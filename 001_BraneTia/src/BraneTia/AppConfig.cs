@@ -52,7 +52,7 @@ namespace BraneTia
         public static bool CanvasVertSizeFreeze { get { return GetValue("CanvasVertSizeFreeze", false); } set { SetValue("CanvasVertSizeFreeze", value); } }
         public static int CanvasMaxWidth { get { return GetValue("CanvasMaxWidth", 5000); } set { SetValue("CanvasMaxWidth", value); } }
         public static int CanvasMaxHeight { get { return GetValue("CanvasMaxHeight", 5000); } set { SetValue("CanvasMaxHeight", value); } }
-        public static int LanguageIndex { get { return GetValue("LanguageIndex", 0); } set { SetValue("LanguageIndex", value); } }
+        public static int LanguageIndex { get { return GetValue("LanguageIndex", 1); } set { SetValue("LanguageIndex", value); } }
         public static bool NewPageOnBoardBgSelect { get { return GetValue("NewPageOnBoardBgSelect", false); } set { SetValue("NewPageOnBoardBgSelect", value); } }
         public static int EncodingResolutionIndex { get { return GetValue("EncodingResolutionIndex", 0); } set { SetValue("EncodingResolutionIndex", value); } }
         public static int EncodingCodecIndex { get { return GetValue("EncodingCodecIndex", 0); } set { SetValue("EncodingCodecIndex", value); } }

@@ -117,9 +117,9 @@ namespace BraneTia
         {
             string m_DefaultLang = System.Globalization.CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
             
-            // The system language read above is not used; Korean is always selected, and this
-            // throws if "ko" was never added.
-            Localization.LocalizationManager.CurrentCulture = m_langsDic["ko"];
+            // The system language read above is not used; the language is the one chosen in the
+            // settings window, an index into SupportedCultures (AppConfig.LanguageIndex).
+            Localization.LocalizationManager.CurrentCulture = Localization.LocalizationManager.SupportedCultures[AppConfig.LanguageIndex];
         }
 
 

@@ -25,6 +25,7 @@ namespace BraneTia
 		public ConfigWindow()
 		{
 			this.InitializeComponent();
+			this.cbLocales.ItemsSource = global::Localization.LocalizationManager.SupportedCultures;
 
 			this.Loaded += new RoutedEventHandler(ConfigWindow_Loaded);
 

@@ -343,7 +343,7 @@ namespace BraneTia
         protected override void OnDraw(DrawingContext drawingContext,
             StylusPointCollection stylusPoints, Geometry geometry, Brush fillBrush)
         {
-            for (int i = 1; i < stylusPoints.Count; i++)
+            for (int i = 0; i < stylusPoints.Count; i++)
             {
                 Point curPoint = (Point)stylusPoints[i];
                 Vector v = Point.Subtract(prevPoint, curPoint);

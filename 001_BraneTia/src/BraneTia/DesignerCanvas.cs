@@ -204,6 +204,7 @@ namespace BraneTia
             switch (name)
             {
                 case "movie":
+                    di.ContentType = DesignerItem.CONTENT_TYPE.MOVIE;
                     MediaElement lmedia = new MediaElement();
                     // Movies start muted and are played manually, because the media element is
                     // created in code rather than loaded by the layout.

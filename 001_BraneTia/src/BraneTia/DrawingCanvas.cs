@@ -755,7 +755,7 @@ namespace BraneTia
                         {
                             Microsoft.Win32.OpenFileDialog dialog = new Microsoft.Win32.OpenFileDialog();
                             dialog.DefaultExt = ".swf";
-                            dialog.Filter = "SWF Files (*.swf)|*.swf|*.*";
+                            dialog.Filter = "SWF Files (*.swf)|*.swf|All Files (*.*)|*.*";
                             if (dialog.ShowDialog().Value)
                             {
                                 path = dialog.FileName;
@@ -778,7 +778,7 @@ namespace BraneTia
                         {
                             Microsoft.Win32.OpenFileDialog dialog = new Microsoft.Win32.OpenFileDialog();
                             dialog.DefaultExt = ".swf";
-                            dialog.Filter = "Flash SWF Files (*.swf)|*.swf|*.*";
+                            dialog.Filter = "Flash SWF Files (*.swf)|*.swf|All Files (*.*)|*.*";
                             if (dialog.ShowDialog().Value)
                             {
                                 path = dialog.FileName;

@@ -32,8 +32,10 @@ namespace BraneTia
 				else if (dc.Background is LinearGradientBrush)
 				{
 					// For a gradient, the first stop's alpha is reported as the whole brush's
-					// opacity.
-					Color c = ((LinearGradientBrush)dc.Background).GradientStops[0].Color;
+					// opacity; a four-stop gradient reports its inner stop, which the setter gives
+					// the value itself.
+					LinearGradientBrush lgb = (LinearGradientBrush)dc.Background;
+					Color c = lgb.GradientStops[lgb.GradientStops.Count == 4 ? 1 : 0].Color;
 					return c.A;
 				}
 				// Any other brush type, or no background, reads as fully transparent (0).

@@ -594,10 +594,8 @@ namespace BraneTia
             fcg.SelectedColorChanged += new RoutedEventHandler(fcg_SelectedColorChanged);
 
             Slider sliderSize = this.Template.FindName("sliderSize", this) as Slider;
-            sliderSize.ValueChanged += new RoutedPropertyChangedEventHandler<double>(slider_ValueChanged);
-            // sliderSize's handler is already attached. If the first stroke's width differs from
-            // the slider's value, this assignment also applies that width to every stroke in the
-            // selection.
+            // The slider shows the first stroke's width before its handler is attached, so that
+            // selecting leaves every stroke's width and height as they are.
             if (AdornedItem is StrokeCollection)
             {
                 StrokeCollection activeStroke = AdornedItem as StrokeCollection;
@@ -609,6 +607,7 @@ namespace BraneTia
                 // Thickness is rounded to one decimal place, as it is in slider_ValueChanged.
                 sliderSize.Value = Math.Round(shape.StrokeThickness, 1);
             }
+            sliderSize.ValueChanged += new RoutedPropertyChangedEventHandler<double>(slider_ValueChanged);
            
         }
 

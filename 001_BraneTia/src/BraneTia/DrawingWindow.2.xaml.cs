@@ -599,6 +599,7 @@ namespace BraneTia
             DrawingCanvas newDC;
             try
             {
+                PageExplorerWindow.CheckBoardXaml(sli.XamlCanvas);
                 newDC = XamlReader.Load(reader) as DrawingCanvas;
             }
             catch (System.Windows.Markup.XamlParseException)
@@ -696,7 +697,7 @@ namespace BraneTia
 
             try
             {
-                if (this.mRecordProc != null)
+                if (this.mRecordProc != null && this.mRecordProc.HasExited == false)
                     this.mRecordProc.Kill();
 
                 this.pageExplorer.SaveToFile();

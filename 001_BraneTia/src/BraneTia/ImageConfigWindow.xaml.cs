@@ -172,11 +172,18 @@ namespace BraneTia
             // Process open file dialog box results
             if (result == true)
             {
-                // A file that cannot be decoded as an image throws here, after the dialog has
-                // closed.
-                BitmapImage imgSource = new BitmapImage(new Uri(dlg.FileName));
-                imgBrush.ImageSource = imgSource;
-                this.imgSource = imgSource;
+                // A file that cannot be decoded as an image is reported and leaves the choice as
+                // it was.
+                try
+                {
+                    BitmapImage imgSource = new BitmapImage(new Uri(dlg.FileName));
+                    imgBrush.ImageSource = imgSource;
+                    this.imgSource = imgSource;
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message);
+                }
             }
         }
 

@@ -224,11 +224,56 @@ namespace BraneTia
                 return new DrawingCanvas();
             try
             {
+                CheckBoardXaml(xaml);
                 return XamlReader.Load(XmlReader.Create(new StringReader(xaml))) as DrawingCanvas;
             }
             catch (XamlParseException)
             {
                 return new DrawingCanvas();
+            }
+        }
+
+        /// <summary>
+        /// What a board's XAML may make: the types of WPF, of mscorlib and of the board itself
+        /// (EduPen7 and the control library).
+        /// </summary>
+        private static readonly System.Reflection.Assembly[] BoardAssemblies =
+        {
+            typeof(object).Assembly, typeof(System.Xaml.XamlType).Assembly, typeof(DependencyObject).Assembly,
+            typeof(UIElement).Assembly, typeof(FrameworkElement).Assembly, typeof(DrawingCanvas).Assembly,
+            typeof(ToolbarControlLibrary.VideoCapureUC).Assembly
+        };
+
+        /// <summary>
+        /// A page's XAML comes from a document file, which may come from elsewhere: it is read before
+        /// it is loaded, and XAML that makes a type outside BoardAssemblies, a data provider (which
+        /// calls methods), a resource dictionary from another file, or an object through a
+        /// constructor or factory method it names (x:Arguments, x:FactoryMethod) throws
+        /// XamlParseException, as XAML that does not load.
+        /// </summary>
+        internal static void CheckBoardXaml(string xaml)
+        {
+            try
+            {
+                System.Xaml.XamlXmlReader reader = new System.Xaml.XamlXmlReader(XmlReader.Create(new StringReader(xaml)), XamlReader.GetWpfSchemaContext());
+                while (reader.Read())
+                {
+                    Type type = (reader.NodeType == System.Xaml.XamlNodeType.StartObject) ? reader.Type.UnderlyingType : null;
+                    System.Xaml.XamlMember member = (reader.NodeType == System.Xaml.XamlNodeType.StartMember) ? reader.Member : null;
+                    if ((reader.NodeType == System.Xaml.XamlNodeType.StartObject
+                            && (type == null || !BoardAssemblies.Contains(type.Assembly) || typeof(System.Windows.Data.DataSourceProvider).IsAssignableFrom(type)))
+                        || (member != null && (member == System.Xaml.XamlLanguage.Arguments || member == System.Xaml.XamlLanguage.FactoryMethod
+                            || (member.Name == "Source" && member.DeclaringType != null && typeof(ResourceDictionary).IsAssignableFrom(member.DeclaringType.UnderlyingType)))))
+                        throw new XamlParseException("Not a board: " + (member != null ? member.Name : reader.Type.Name));
+                }
+            }
+            catch (System.Xaml.XamlException e)
+            {
+                throw new XamlParseException(e.Message, e);
+            }
+            catch (XmlException e)
+            {
+                throw new XamlParseException(e.Message, e);
             }
         }
 

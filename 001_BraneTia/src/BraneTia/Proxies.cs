@@ -47,7 +47,7 @@ namespace BraneTia
                 if (el.BitmapEffect is DropShadowBitmapEffect)
                 {
                     this.effectColor = ((DropShadowBitmapEffect)el.BitmapEffect).Color;
-                    this.effectDepth = ((DropShadowBitmapEffect)el.BitmapEffect).Softness;
+                    this.effectDepth = ((DropShadowBitmapEffect)el.BitmapEffect).Softness * 100;
                     return BitmapEffectType.그림자;
                 }
                 if (el.BitmapEffect is OuterGlowBitmapEffect)
@@ -378,10 +378,10 @@ namespace BraneTia
                 }
                 if (draw.Background is LinearGradientBrush)
                 {
-                    // Reports the first gradient stop's alpha. On a four-stop brush that stop gets
-                    // the raised edge value, so reading back differs from what was set. Setting
-                    // 153 reads back as 229.
-                    Color color = ((LinearGradientBrush)draw.Background).GradientStops[0].Color;
+                    // Reports the first gradient stop's alpha; on a four-stop brush, the inner
+                    // stop's, which the setter gives the value itself (the edges get it raised).
+                    GradientStopCollection stops = ((LinearGradientBrush)draw.Background).GradientStops;
+                    Color color = stops[stops.Count == 4 ? 1 : 0].Color;
                     return color.A;
                 }
                 // Any other brush, or no background, reports 0, the alpha of Transparent.
@@ -471,7 +471,7 @@ namespace BraneTia
         {
             get
             {
-                return (SolidColorBrush)((TextBlock)this.component.Content).Background;
+                return ((TextBlock)this.component.Content).Background;
             }
             set
             {

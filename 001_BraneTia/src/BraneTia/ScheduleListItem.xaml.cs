@@ -99,11 +99,11 @@ namespace BraneTia
         {
             base.OnApplyTemplate();
 
-            // A missing or empty icon path is skipped here, unlike the IconPath setter, which
-            // builds a Uri from any value once the template exists.
+            // A missing or empty icon path is skipped here, as in the IconPath setter; a relative
+            // path is taken from the working folder, as File.Exists takes it.
             if (!string.IsNullOrEmpty(this.IconPath) && File.Exists(this.IconPath))
             {
-                imgIcon.Source = new BitmapImage(new Uri(this.IconPath));
+                imgIcon.Source = new BitmapImage(new Uri(System.IO.Path.GetFullPath(this.IconPath)));
             }
 
             TextBlock tb = (TextBlock)this.Template.FindName("tbCreateTime", this);
@@ -137,13 +137,13 @@ namespace BraneTia
         {
             get { return mIconPath; }
             // Before the template exists imgIcon is null and the path is only stored for
-            // OnApplyTemplate.
+            // OnApplyTemplate. A missing or empty path clears the picture.
             set
             {
                 mIconPath = value;
                 if (imgIcon != null)
                 {
-                    imgIcon.Source = new BitmapImage(new Uri(mIconPath));
+                    imgIcon.Source = (!string.IsNullOrEmpty(mIconPath) && File.Exists(mIconPath)) ? new BitmapImage(new Uri(System.IO.Path.GetFullPath(mIconPath))) : null;
                 }
             }
         }

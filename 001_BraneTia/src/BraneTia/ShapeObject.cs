@@ -139,10 +139,9 @@ namespace BraneTia
                     {
                          Point s = (shape.Fill as LinearGradientBrush).StartPoint;
                          Point e = (shape.Fill as LinearGradientBrush).EndPoint;
-                         // Angle of the start-to-end vector in degrees, using Atan on the slope,
-                         // so only -90..90 comes back. A vertical vector (e.X == s.X) divides by
-                         // zero and gives ±90 or NaN; e.g. start (0,0), end (1,1) gives 45.
-                         return Math.Atan((e.Y - s.Y)/(e.X - s.X)) * 180 /Math.PI;
+                         // Angle of the start-to-end vector in degrees, 0..360 as the setter takes
+                         // it; e.g. start (0,0), end (1,1) gives 45 and end (-1,1) gives 135.
+                         return (Math.Atan2(e.Y - s.Y, e.X - s.X) * 180 / Math.PI + 360) % 360;
                     }
                     else
                          return 0;
@@ -348,6 +347,10 @@ namespace BraneTia
                }
                set
                {
+                    // A relative or malformed path leaves the item and its player as they were.
+                    Uri source;
+                    if (!Uri.TryCreate(value, UriKind.Absolute, out source))
+                         return;
                     MediaElement media = component.Content as MediaElement;
                     // Closes the old player before swapping it out so its media is released.
                     media.Close();
@@ -368,9 +371,7 @@ namespace BraneTia
                     component.SetMedia(mediaclone);
                     component.ContentData = value;
                     component.NewMediaAttached = true;
-                    // new Uri throws UriFormatException on a relative or malformed path and
-                    // ArgumentNullException on null; by then Content has already been replaced.
-                    mediaclone.Source = new Uri(value);
+                    mediaclone.Source = source;
                     // Manual is needed for the Play call below to control playback.
                     mediaclone.LoadedBehavior = MediaState.Manual;
                     mediaclone.Play();

@@ -30,9 +30,14 @@ namespace BraneTia
         private void cbUseLog_Unloaded(object sender, RoutedEventArgs e)
         {
             // The log file is closed only when the checkbox unloads, and only if it was ever
-            // checked.
+            // checked; console output goes back to the standard output, and a later check opens
+            // the file again.
             if (this.output != null)
+            {
+                Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
                 this.output.Close();
+                this.output = null;
+            }
         }
 
         // class property

@@ -160,6 +160,9 @@ namespace BraneTia
 
         private void FillLocalListView(string path)
         {
+            // A folder that cannot be read throws here, before the list is touched.
+            string[] directories = System.IO.Directory.GetDirectories(path);
+            string[] files = System.IO.Directory.GetFiles(path);
             listViewLocal.BeginUpdate();
             listViewLocal.Items.Clear();
             // The ".." row's Tag is the listed folder itself, not its parent. The double-click
@@ -167,7 +170,6 @@ namespace BraneTia
             ListViewItem Item = new ListViewItem(new string[] { "..", "" }, 0);
             Item.Tag = path;
             listViewLocal.Items.Add(Item);
-            string[] directories = System.IO.Directory.GetDirectories(path);
             foreach (string dir in directories)
             {
                 DirectoryInfo di = new DirectoryInfo(dir);
@@ -175,7 +177,6 @@ namespace BraneTia
                 Item.Tag = dir;
                 listViewLocal.Items.Add(Item);
             }
-            string[] files = System.IO.Directory.GetFiles(path);
             foreach (string file in files)
             {
                 FileInfo di = new FileInfo(file);
@@ -217,7 +218,7 @@ namespace BraneTia
 
             foreach (FtpFile file in ftpSession.CurrentDirectory.Files)
             {
-                string fn = _ToKo(Encoding.ASCII.GetBytes(file.Name));
+                string fn = file.Name;
                 item = new ListViewItem(new string[] { fn, file.Size.ToString() }, 1);
                 item.Tag = file;
                 listViewRemote.Items.Add(item);
@@ -318,26 +319,33 @@ namespace BraneTia
         private void listViewLocal_Doubleclick(object sender, EventArgs e)
         {
             DirectoryInfo info;
-            if (listViewLocal.SelectedItems[0].Text == "..")
+            try
             {
-                // GetParent returns null at a drive root. The view then stays where it is.
-                info = System.IO.Directory.GetParent((string)listViewLocal.SelectedItems[0].Tag);
-                if (info != null)
+                if (listViewLocal.SelectedItems[0].Text == "..")
                 {
-                    FillLocalListView(info.FullName);
-                    textLocalPath.Text = info.FullName;
+                    // GetParent returns null at a drive root. The view then stays where it is.
+                    info = System.IO.Directory.GetParent((string)listViewLocal.SelectedItems[0].Tag);
+                    if (info != null)
+                    {
+                        FillLocalListView(info.FullName);
+                        textLocalPath.Text = info.FullName;
+                    }
+                }
+                else if (listViewLocal.SelectedItems[0].Tag != null)
+                {
+                    info = new DirectoryInfo((string)listViewLocal.SelectedItems[0].Tag);
+
+
+                    if (info != null)
+                    {
+                        FillLocalListView(info.FullName);
+                        textLocalPath.Text = info.FullName;
+                    }
                 }
             }
-            else if (listViewLocal.SelectedItems[0].Tag != null)
+            catch (UnauthorizedAccessException ex)
             {
-                info = new DirectoryInfo((string)listViewLocal.SelectedItems[0].Tag);
-
-
-                if (info != null)
-                {
-                    FillLocalListView(info.FullName);
-                    textLocalPath.Text = info.FullName;
-                }
+                MessageBox.Show(ex.Message);
             }
 
         }
@@ -377,11 +385,14 @@ namespace BraneTia
 
         private void DeleteRemote_Click(object sender, EventArgs e)
         {
+            if (listViewRemote.SelectedItems.Count == 0)
+                return;
             try
             {
                 object obj = (object)listViewRemote.SelectedItems[0].Tag;
 
-                if (obj.GetType() == typeof(FtpFile))
+                // The ".." row has no Tag and is not deleted.
+                if (obj != null && obj.GetType() == typeof(FtpFile))
                 {
 
                     {
@@ -407,7 +418,8 @@ namespace BraneTia
             {
 
                 NewFileNameForm newFileForm = new NewFileNameForm();
-                newFileForm.ShowDialog();
+                if (newFileForm.ShowDialog() != DialogResult.OK)
+                    return;
 
                 ftpSession.CurrentDirectory.CreateFile(newFileForm.FileName);
                 // The listing is re-read so the new file appears in the list.
@@ -422,11 +434,16 @@ namespace BraneTia
 
         private void Rename_Click(object sender, EventArgs e)
         {
+            if (listViewRemote.SelectedItems.Count == 0)
+                return;
             try
             {
                 NewFileNameForm newFileForm = new NewFileNameForm();
-                newFileForm.ShowDialog();
+                if (newFileForm.ShowDialog() != DialogResult.OK)
+                    return;
                 object obj = (object)listViewRemote.SelectedItems[0].Tag;
+                // The ".." row has no Tag and is not renamed.
+                if (obj != null)
                 {
                     IFtpItem item = (IFtpItem)obj;
                     item.Name = newFileForm.FileName;
