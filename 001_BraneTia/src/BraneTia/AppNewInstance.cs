@@ -25,11 +25,10 @@ namespace BraneTia
                 process.StartInfo.FileName = "net";
                 process.StartInfo.Arguments = "start EduPen7InputService";
                 process.Start();
-                // Waits at most one second, so the message below can appear before the service has
-                // finished starting.
-                process.WaitForExit(1000);
+                // Waits until "net start" has finished, so the message tells how it ended.
+                process.WaitForExit();
                 
-                MessageBox.Show("registered EduPen7 Event Service");
+                MessageBox.Show(process.ExitCode == 0 ? "registered EduPen7 Event Service" : "failed to register EduPen7 Event Service");
 
                 // Shutdown alone does not stop this method, so the return is needed to skip the
                 // rest of startup.
@@ -150,10 +149,10 @@ namespace BraneTia
             string logMessage = e.Message + "\n\nStack Trace:\n" + e.StackTrace;
 
             // Create (unique) log file name
-            string logFile = assemblyFolder + "\\" + String.Format("Log-{0}{1}{2}-{3}{4}{5}.txt",
+            string logFile = assemblyFolder + "\\" + String.Format("Log-{0}{1:00}{2:00}-{3:00}{4:00}{5:00}.txt",
                 dt.Year.ToString(),
-                dt.Month.ToString(),
-                dt.Day.ToString(),
+                dt.Month,
+                dt.Day,
                 dt.Hour,
                 dt.Minute,
                 dt.Second
@@ -161,11 +160,11 @@ namespace BraneTia
 
             // Write log entry
             System.IO.StreamWriter sw = null;
-            // The file is overwritten, and logs written within the same second share a name.
-            // Fields are not zero-padded, so 2024-1-12 and 2024-11-2 both give "2024112".
+            // Logs written within the same second share a name, so a log is added to the end of
+            // the file. Fields are zero-padded, so 2024-1-12 and 2024-11-2 give different names.
             try
             {
-                sw = new System.IO.StreamWriter(logFile, false);
+                sw = new System.IO.StreamWriter(logFile, true);
                 sw.Write(logMessage);
             }
             catch (Exception ex)

@@ -38,10 +38,10 @@ namespace BraneTia
         public DateTime AbsTime;
 
         /// <summary>
-        /// Created lazily by the SelectedItems getter. Code that reads the field directly relies on
-        /// the getter having run at least once.
+        /// Created with the canvas, so code that reads the field directly (the arrow keys) finds a
+        /// list before anything was selected.
         /// </summary>
-        private List<ISelectable> selectedItems;
+        private List<ISelectable> selectedItems = new List<ISelectable>();
 
         public ChildAddedHandler ChildAdded;
         public ChildRemovedHandler ChildRemoved;
@@ -793,7 +793,7 @@ namespace BraneTia
                             break;
                         case Key.Delete:
                             // Items are deleted only when the confirmation box returns OK.
-                            if (MessageBox.Show("선택된 개체를 지울까요?") == MessageBoxResult.OK)
+                            if (MessageBox.Show("선택된 개체를 지울까요?", "", MessageBoxButton.OKCancel) == MessageBoxResult.OK)
                             {
                                 this.RemoveSelectedItems();
                             }

@@ -803,9 +803,8 @@ namespace BraneTia
 
                         if (dialog.ShowDialog().Value)
                         {
-                            // Assigning a file name string as the frame content makes the frame
-                            // display that string itself. It does not navigate to the file.
-                            got.Content = dialog.FileName;
+                            // The frame loads the XAML file, as PrepareCanvasToStart does for a saved item.
+                            got.Source = new Uri(dialog.FileName);
 
                             ((ItemDesc)got.Tag).ContentData = dialog.FileName;
                         }
@@ -1431,7 +1430,7 @@ namespace BraneTia
 
                 case MyBrushTypes.DottedLineBrush:
                     {
-                        DottedStroke cs = new DottedStroke(strk.StylusPoints, this.DefaultDrawingAttributes.Color, strk.DrawingAttributes.Width);
+                        DottedStroke cs = new DottedStroke(strk.StylusPoints, strk.DrawingAttributes.Color, strk.DrawingAttributes.Width);
                         Strokes.Remove(strk);
                         Strokes.Add(cs);
 
@@ -1542,7 +1541,7 @@ namespace BraneTia
 
                 if (bKorean == true)
                 {
-                    ia.SetStrokesLanguageId(strkes, 18);
+                    ia.SetStrokesLanguageId(strkes, 1042); // ko-KR
                 }
                 else
                 {
@@ -1757,7 +1756,7 @@ namespace BraneTia
                         Points = {
 							new Point(0, 0),
 							new Point(0, 60),
-							new Point(0, 30),
+							new Point(60, 30),
 							new Point(0, 0) }
                     };
                 }
@@ -1934,10 +1933,11 @@ namespace BraneTia
                 mInputBox.PreviewKeyDown += new KeyEventHandler(this.InputBox_PreviewKey);
                 this.Children.Add(mInputBox);
 
-                // The box reads the block's Left and Top attached values. Items created here keep
-                // Left and Top at zero and are placed by their transform instead.
-                double xx = (double)fe.GetValue(InkCanvas.LeftProperty);
-                double yy = (double)fe.GetValue(InkCanvas.TopProperty);
+                // The box goes where the block shows: items created here keep Left and Top unset
+                // and are placed by their transform.
+                Point at = fe.TranslatePoint(new Point(0, 0), this);
+                double xx = at.X;
+                double yy = at.Y;
                 mInputBox.SetValue(InkCanvas.LeftProperty, xx);
                 mInputBox.SetValue(InkCanvas.TopProperty, yy);
 

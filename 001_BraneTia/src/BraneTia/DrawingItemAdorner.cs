@@ -898,7 +898,7 @@ namespace BraneTia
         {
             Rect result = Rect.Empty;
 
-            foreach (FrameworkElement item in DrawingItemAdorner.SelectedItems)
+            foreach (FrameworkElement item in adorners)
             {
                 TranslateTransform transformation = ((TransformGroup)item.RenderTransform).Children[2] as TranslateTransform;
                 result.Union(new Rect(new Point(transformation.X, transformation.Y), item.RenderSize));

@@ -965,7 +965,7 @@ namespace BraneTia
 		#region Record 
 		/// <summary>
 		/// Only one recorder process is kept. Unchecking kills it, and its Exited event then clears
-		/// the field and resets the button.
+		/// the field (on the window's thread) and resets the button.
 		/// </summary>
 		private void btnRecord_Click(object sender, RoutedEventArgs e)
 		{
@@ -999,7 +999,7 @@ namespace BraneTia
 			}
 			else // Record Stop
 			{
-				if (mRecordProc != null)
+				if (mRecordProc != null && mRecordProc.HasExited == false)
 				{
 					mRecordProc.Kill();
 				}
@@ -1010,16 +1010,18 @@ namespace BraneTia
 		}
 
 		/// <summary>
-		/// Exited is raised on a thread-pool thread, so the button is reset through the dispatcher.
+		/// Exited is raised on a thread-pool thread, so the field is cleared and the button reset
+		/// through the dispatcher.
 		/// </summary>
 		void mRecordProc_Exited(object sender, EventArgs e)
 		{
-			mRecordProc = null;
 			this.btnRecord.Dispatcher.Invoke(RecordBtnUncheckHandler);
 		}
 
 		private void RecordBtnUncheckHandlerCB()
 		{
+			mRecordProc.Dispose();
+			mRecordProc = null;
 			this.btnRecord.IsChecked = false;
 			((System.Windows.Controls.Image)this.btnRecord.LargeIcon).Source = (BitmapImage)this.FindResource("imgRecordStart");
 		}

@@ -51,9 +51,8 @@ namespace BraneTia
                
                 foreach (FileInfo f in fs)
                 {
-                    // Extension matching is case-sensitive, so files named like ".JPG" or ".PNG"
-                    // are skipped.
-                    switch (f.Extension)
+                    // Extension matching ignores case, so ".JPG" or ".PNG" files are listed too.
+                    switch (f.Extension.ToLower())
                     {
                         case ".jpg":
                         case ".png":
@@ -82,7 +81,7 @@ namespace BraneTia
                 foreach (FileInfo f in fs)
                 {
 
-                    switch (f.Extension)
+                    switch (f.Extension.ToLower())
                     {
                         case ".jpg":
                         case ".png":

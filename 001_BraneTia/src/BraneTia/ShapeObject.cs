@@ -272,8 +272,8 @@ namespace BraneTia
                {
                     Shape shape = component.Content as Shape;
                     // Any change of type replaces Fill with a new white-to-blue brush, dropping
-                    // stop colours and geometry chosen before; GRADIENT_NONE leaves the current
-                    // Fill as it is.
+                    // stop colours and geometry chosen before; GRADIENT_NONE takes a gradient
+                    // away (no fill) and leaves any other Fill as it is.
                     if (value == GRADIENT_TYPE.GRADIENT_RADIAL)
                     {
                          RadialGradientBrush brush = new RadialGradientBrush(Colors.White, Colors.Blue);
@@ -286,6 +286,10 @@ namespace BraneTia
                          LinearGradientBrush brush = new LinearGradientBrush(Colors.White,Colors.Blue, 45);
                          shape.Fill = brush;
 
+                    }
+                    else if (shape.Fill is GradientBrush)
+                    {
+                         shape.Fill = Brushes.Transparent;
                     }
                }
 

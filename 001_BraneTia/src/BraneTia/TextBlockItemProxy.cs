@@ -36,9 +36,7 @@ namespace BraneTia
 			get
 			{
 				TextBlock tb = (TextBlock) component;
-				// Throws if Background is a non-solid brush, although the setter accepts any
-				// Brush.
-				return (SolidColorBrush) tb.Background;
+				return tb.Background;
 			}
 			set
 			{

@@ -64,6 +64,7 @@ namespace BraneTia.Controls
                     // matrix is captured once so each delta rotates from the drag's start, not
                     // cumulatively.
                     mat = ((MatrixTransform)designerItem.RenderTransform).Matrix;
+                    initialAngle = System.Math.Atan2(mat.M12, mat.M11) * 180 / System.Math.PI;
                 }
             }
 
