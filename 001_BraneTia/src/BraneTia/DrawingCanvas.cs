@@ -1123,7 +1123,7 @@ namespace BraneTia
 
             // A move or resize that would push the selection past the top or left edge is pinned
             // to zero on that side. The size is kept. The undo entry is recorded with the
-            // unclamped rectangle.
+            // pinned rectangle.
             if (newRect.Top < 0 || newRect.Left < 0)
             {
                 Rect newRect2 = new Rect(
@@ -1135,7 +1135,7 @@ namespace BraneTia
             }
 
             CommandItem cmdItem =
-                new SelectionMovedOrResizedCI(_cmdStack, GetSelectedStrokes(), newRect, oldRect, _editingOperationCount);
+                new SelectionMovedOrResizedCI(_cmdStack, GetSelectedStrokes(), e.NewRectangle, oldRect, _editingOperationCount);
             _cmdStack.Enqueue(cmdItem);
         }
 

@@ -468,9 +468,8 @@ namespace BraneTia
 
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            StreamWriter textWriter = new StreamWriter("test.xaml");
-            XamlWriter.Save(this.canvas, textWriter);
-            textWriter.Close();
+            using (StreamWriter textWriter = new StreamWriter("test.xaml"))
+                XamlWriter.Save(this.canvas, textWriter);
         }
 
         private void OnSelChanged(object sender, SelectionChangedEventArgs e)
@@ -659,7 +658,7 @@ namespace BraneTia
                 {
                     DocumentViewer curPpt = (DocumentViewer)element;
                     ItemDesc idesc = (ItemDesc)element.Tag;
-                    if (!String.IsNullOrEmpty(idesc.ContentData) && File.Exists(idesc.ContentData) == true)
+                    if (idesc != null && !String.IsNullOrEmpty(idesc.ContentData) && File.Exists(idesc.ContentData) == true)
                     {
                         XpsDocument doc = new XpsDocument(idesc.ContentData, System.IO.FileAccess.Read);
                         curPpt.Document = doc.GetFixedDocumentSequence();
