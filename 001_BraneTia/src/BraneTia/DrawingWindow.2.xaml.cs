@@ -593,19 +593,7 @@ namespace BraneTia
                 return;
             }
 
-            System.IO.StringReader stringReader = new System.IO.StringReader(sli.XamlCanvas);
-            XmlReader reader = XmlReader.Create(stringReader);
-            DrawingCanvas newDC;
-            try
-            {
-                PageExplorerWindow.CheckBoardXaml(sli.XamlCanvas);
-                newDC = XamlReader.Load(reader) as DrawingCanvas;
-            }
-            catch (System.Windows.Markup.XamlParseException)
-            {
-                newDC = new DrawingCanvas();
-            }
-            reader.Close();
+            DrawingCanvas newDC = PageExplorerWindow.LoadBoard(sli.XamlCanvas);
 
             CanvasInitialize(newDC, sli);
             this.PrepareCanvasToStart(newDC);

@@ -216,9 +216,10 @@ namespace BraneTia
 
         #region Boards and pictures
         /// <summary>
-        /// The board of a page's XAML; an empty board for an empty page or XAML that does not load.
+        /// The board of a page's XAML, for the pictures and for the main window (CopyDesign); an empty
+        /// board for an empty page or XAML that does not load or is refused (CheckBoardXaml).
         /// </summary>
-        private static DrawingCanvas LoadBoard(string xaml)
+        internal static DrawingCanvas LoadBoard(string xaml)
         {
             if (xaml == null)
                 return new DrawingCanvas();
@@ -251,7 +252,7 @@ namespace BraneTia
         /// constructor or factory method it names (x:Arguments, x:FactoryMethod) throws
         /// XamlParseException, as XAML that does not load.
         /// </summary>
-        internal static void CheckBoardXaml(string xaml)
+        private static void CheckBoardXaml(string xaml)
         {
             try
             {
