@@ -427,7 +427,7 @@ namespace BraneTia
                 Array arr = (Array)e.Data.GetData(DataFormats.FileDrop);
                 if (arr != null)
                     this.m_DelegateOpenDropFiles(arr, e.GetPosition(this));
-            };
+            }
 		}
         /// <summary>
         /// Creates a 200×200 item for one dropped file, placed with its top-left corner at the drop
@@ -611,7 +611,6 @@ namespace BraneTia
 
             // temp keeps the old list, while SelectedItems is replaced by a fresh list that
             // collects the copies.
-            temp = SelectedItems;
             SelectedItems = new List<ISelectable>();
             foreach (DesignerItem item in temp)
             {

@@ -1936,10 +1936,8 @@ namespace BraneTia
                 // The box goes where the block shows: items created here keep Left and Top unset
                 // and are placed by their transform.
                 Point at = fe.TranslatePoint(new Point(0, 0), this);
-                double xx = at.X;
-                double yy = at.Y;
-                mInputBox.SetValue(InkCanvas.LeftProperty, xx);
-                mInputBox.SetValue(InkCanvas.TopProperty, yy);
+                mInputBox.SetValue(InkCanvas.LeftProperty, at.X);
+                mInputBox.SetValue(InkCanvas.TopProperty, at.Y);
 
                 mInputBox.Width = fe.Width;
                 mInputBox.Height = fe.Height;

@@ -255,7 +255,7 @@ namespace BraneTia
 
         public void Maximize(Rect maxRect, bool bMax)
         {
-            FrameworkElement ele = this as FrameworkElement;
+            FrameworkElement ele = this;
             ItemDesc tag = ((FrameworkElement)AdornedItem).Tag as ItemDesc;
             if (bMax)
             {
@@ -309,7 +309,6 @@ namespace BraneTia
                         ele.RenderTransform = tag.NormalTransformGroup;
                         ele.Width = tag.NormalStateBounds.Width;
                         ele.Height = tag.NormalStateBounds.Height;
-                        ele.RenderTransform = tag.NormalTransformGroup;
                         ((FrameworkElement)AdornedItem).RenderTransform = tag.NormalTransformGroup;
                         ele.InvalidateMeasure();
                     }
@@ -343,8 +342,7 @@ namespace BraneTia
             {
                 // Enum.GetNames returns the names in value order (None, Fill, Uniform,
                 // UniformToFill), so an index into this array equals the int used by ItemStretch.
-                string[] StretchTypes = System.Enum.GetNames(typeof(System.Windows.Media.Stretch));
-                return StretchTypes;
+                return System.Enum.GetNames(typeof(System.Windows.Media.Stretch));
             }
         }
 
@@ -563,7 +561,6 @@ namespace BraneTia
                 // A new text item with no text opens straight into the editor.
                 if (string.IsNullOrEmpty(((TextBlock)this.AdornedItem).Text))
                 {
-                    TransformGroup tg = this.RenderTransform as TransformGroup;
                     textInput.TargetTextblock = (TextBlock)this.AdornedItem;
                     textInput.BeginEditText();
                 }
@@ -680,7 +677,6 @@ namespace BraneTia
         {
             TextInput textInput = this.Template.FindName("textInput", this) as TextInput;
 
-            TransformGroup tg = this.RenderTransform as TransformGroup;
             textInput.TargetTextblock = (TextBlock)this.AdornedItem;
             textInput.BeginEditText();
         }
@@ -851,7 +847,6 @@ namespace BraneTia
         {
             if (AdornedItem is StrokeCollection)
             {
-                Rect destBounds = ((StrokeCollection)AdornedItem).GetBounds();
                 Matrix mm = new Matrix();
                 mm.Translate(deltaX, deltaY);
                 ((StrokeCollection)AdornedItem).Transform(mm, false);
@@ -886,7 +881,6 @@ namespace BraneTia
 
         protected override Size ArrangeOverride(Size arrangeBounds)
         {
-            StrokeCollection sc = AdornedItem as StrokeCollection;
             return base.ArrangeOverride(arrangeBounds);
         }
 

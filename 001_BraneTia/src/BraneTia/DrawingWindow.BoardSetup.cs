@@ -808,7 +808,7 @@ namespace BraneTia
         private void rndZoomInMouseDown(object sender, MouseButtonEventArgs e)
         {
             // if A button is pressed beyond 200ms, 
-            Point p = new Point(this.zoomView.HorizontalOffset + ((double)(this.zoomView.ViewportWidth) / 2.0), this.zoomView.VerticalOffset + ((double)(this.zoomView.ViewportHeight) / 2.0));
+            Point p = new Point(this.zoomView.HorizontalOffset + this.zoomView.ViewportWidth / 2.0, this.zoomView.VerticalOffset + this.zoomView.ViewportHeight / 2.0);
             MyAnimation slider = new MyAnimation(null, this.canvas, 1000, p);
             slider.StartAnimation("SlideZoomIn");
             ((FrameworkElement)sender).CaptureMouse();
@@ -820,7 +820,7 @@ namespace BraneTia
         }
         private void repeatZoomInTimer(object sender, EventArgs args)
         {
-            Point p = new Point(this.zoomView.HorizontalOffset + ((double)(this.zoomView.ViewportWidth) / 2.0), this.zoomView.VerticalOffset + ((double)(this.zoomView.ViewportHeight) / 2.0));
+            Point p = new Point(this.zoomView.HorizontalOffset + this.zoomView.ViewportWidth / 2.0, this.zoomView.VerticalOffset + this.zoomView.ViewportHeight / 2.0);
             MyAnimation slider = new MyAnimation(null, this.canvas, 1000, p);
             slider.StartAnimation("SlideZoomIn");
         }
@@ -829,7 +829,7 @@ namespace BraneTia
         }
         private void repeatZoomOutTimer(object sender, EventArgs args)
         {
-            Point p = new Point(this.zoomView.HorizontalOffset + ((double)(this.zoomView.ViewportWidth) / 2.0), this.zoomView.VerticalOffset + ((double)(this.zoomView.ViewportHeight) / 2.0));
+            Point p = new Point(this.zoomView.HorizontalOffset + this.zoomView.ViewportWidth / 2.0, this.zoomView.VerticalOffset + this.zoomView.ViewportHeight / 2.0);
             MyAnimation slider = new MyAnimation(null, this.canvas, 1000, p);
             slider.StartAnimation("SlideZoomOut");
         }

@@ -553,7 +553,7 @@ namespace BraneTia
                 {
                     if (adorner.AdornedItem is StrokeCollection)
                     {
-                        StrokeCollection strokes = adorner.AdornedItem as StrokeCollection; ;
+                        StrokeCollection strokes = adorner.AdornedItem as StrokeCollection;
                         foreach (var item in strokes)
                         {
                             // Ink takes the color through DrawingAttributes; text gets a new
@@ -605,7 +605,7 @@ namespace BraneTia
                 {
                     if (adorner.AdornedItem is StrokeCollection)
                     {
-                        StrokeCollection strokes = adorner.AdornedItem as StrokeCollection; ;
+                        StrokeCollection strokes = adorner.AdornedItem as StrokeCollection;
                         foreach (var item in strokes)
                         {
                             item.DrawingAttributes.Width = size;

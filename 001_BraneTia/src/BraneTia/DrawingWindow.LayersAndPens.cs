@@ -505,7 +505,7 @@ namespace BraneTia
 
         private void strokeWidth_Changed(object sender, RoutedEventArgs e)
         {
-            SetObjectsWidth((double)((Slider)sender).Value);
+            SetObjectsWidth(((Slider)sender).Value);
         }
 
         /// <summary>
@@ -748,7 +748,7 @@ namespace BraneTia
             if (null == this.curDcan) return;
             // window mode to transparent automatically
             if (CurrentWindowMode != MYBOARD_MODE.TRANSPARENT)
-                CurrentWindowMode = MYBOARD_MODE.TRANSPARENT; ;
+                CurrentWindowMode = MYBOARD_MODE.TRANSPARENT;
 
             // The brush type is remembered in prevBrushType.
             this.prevBrushType = brushType;
@@ -764,7 +764,7 @@ namespace BraneTia
                 d.DefaultDrawingAttributes.Height = height;
                 if (c != System.Windows.Media.Colors.Transparent)
                 {
-                    d.DefaultDrawingAttributes.Color = (System.Windows.Media.Color)c;
+                    d.DefaultDrawingAttributes.Color = c;
                 }
             }
             this.adjustZIndex();
@@ -781,7 +781,7 @@ namespace BraneTia
             if (null == this.curDcan) return;
             // window mode to transparent automatically
             if (CurrentWindowMode != MYBOARD_MODE.TRANSPARENT)
-                CurrentWindowMode = MYBOARD_MODE.TRANSPARENT; ;
+                CurrentWindowMode = MYBOARD_MODE.TRANSPARENT;
 
             this.prevBrushType = brushType;
             foreach (DrawingCanvas d in this.mDCans)
@@ -808,7 +808,7 @@ namespace BraneTia
             if (null == this.curDcan) return;
             // window mode to transparent automatically
             if (CurrentWindowMode != MYBOARD_MODE.TRANSPARENT)
-                CurrentWindowMode = MYBOARD_MODE.TRANSPARENT; ;
+                CurrentWindowMode = MYBOARD_MODE.TRANSPARENT;
 
             foreach (DrawingCanvas d in this.mDCans)
             {
@@ -819,7 +819,7 @@ namespace BraneTia
                 d.DefaultDrawingAttributes.StylusTip = StylusTip.Ellipse;
                 if (c != System.Windows.Media.Colors.Transparent)
                 {
-                    d.DefaultDrawingAttributes.Color = (System.Windows.Media.Color)c;
+                    d.DefaultDrawingAttributes.Color = c;
                 }
                 d.DefaultDrawingAttributes.Width = width;
                 d.DefaultDrawingAttributes.Height = height;

@@ -644,7 +644,7 @@ namespace BraneTia
             string fileName = saveFolder + "\\" + "snapshot_" + dateTimeString + ".jpg";
 
 			CaptureScreen cs = new CaptureScreen();
-			System.IntPtr intPtr = (IntPtr)cs.ScreenCapture(System.Drawing.Imaging.ImageFormat.Png);
+			System.IntPtr intPtr = cs.ScreenCapture(System.Drawing.Imaging.ImageFormat.Png);
 			cs.SaveImageAs((int)intPtr, fileName, System.Drawing.Imaging.ImageFormat.Png);
 
 			ChangeBoardBgImage(fileName, TileMode.Tile);
@@ -733,7 +733,7 @@ namespace BraneTia
 			string fileName = saveFolder + "\\" + "snapshot_" + dateTimeString + ".jpg";
 			CaptureScreen cs = new CaptureScreen();
 
-			System.IntPtr intPtr = (IntPtr)cs.ScreenCapture(System.Drawing.Imaging.ImageFormat.Png);
+			System.IntPtr intPtr = cs.ScreenCapture(System.Drawing.Imaging.ImageFormat.Png);
 			cs.SaveImageAs((int)intPtr, fileName, System.Drawing.Imaging.ImageFormat.Png);
 
 			BitmapImage bitmap = new BitmapImage(new Uri(fileName));

@@ -21,7 +21,6 @@ using System.Windows.Threading;
 
 using System.Diagnostics;
 using Fluent;
-using System.Runtime.InteropServices;
 
 namespace BraneTia
 {
@@ -497,8 +496,7 @@ namespace BraneTia
         /// </summary>
         private void canvas_SelectionChanged(object sender, EventArgs e)
         {
-            DrawingCanvas canvas = (DrawingCanvas)sender;
-            this.curDcan = canvas;
+            this.curDcan = (DrawingCanvas)sender;
             
             if (IsRegionEraser)
             {

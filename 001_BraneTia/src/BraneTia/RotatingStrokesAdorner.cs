@@ -241,7 +241,7 @@ namespace BraneTia
 
                     // due to a problem in the framework, the strokes also need to be transformed
 
-                    if ((itemAdorner as DrawingItemAdorner).AdornedItem is StrokeCollection)
+                    if (itemAdorner.AdornedItem is StrokeCollection)
                     {
                         // A fresh matrix holds only this delta, because Transform rewrites the
                         // stroke points permanently; the pivot is center since stroke points are
@@ -254,7 +254,7 @@ namespace BraneTia
                         matrix.ScaleAt(delta.Scale.X, delta.Scale.Y, center.X, center.Y);
                         matrix.Translate(delta.Translation.X, delta.Translation.Y);
 
-                        ((StrokeCollection)(itemAdorner as DrawingItemAdorner).AdornedItem).Transform(matrix, false);
+                        ((StrokeCollection)itemAdorner.AdornedItem).Transform(matrix, false);
                     }
 
                     e.Handled = true;

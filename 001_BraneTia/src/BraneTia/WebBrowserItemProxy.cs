@@ -40,7 +40,7 @@ namespace BraneTia
 				// Returns null while in URL mode, so only the active source appears in the panel.
 				if (IsLocalFile)
 				{
-					return (string)((ItemDesc)component.Tag).ContentData;
+					return ((ItemDesc)component.Tag).ContentData;
 				}
 				else
 				{
@@ -66,7 +66,7 @@ namespace BraneTia
 			{
 				if (IsLocalFile == false)
 				{
-					return (string)((ItemDesc)component.Tag).ContentData;
+					return ((ItemDesc)component.Tag).ContentData;
 				}
 				else
 				{
@@ -135,8 +135,8 @@ namespace BraneTia
 		{
 			get
 			{
-				// Tag must be an ItemDesc whose ContentData holds a string or null.
-				return (string)((ItemDesc)component.Tag).ContentData;
+				// Tag must be an ItemDesc.
+				return ((ItemDesc)component.Tag).ContentData;
 			}
 			set
 			{
@@ -201,7 +201,7 @@ namespace BraneTia
 		{
 			get
 			{
-				return (string)((ItemDesc)component.Tag).ContentData;
+				return ((ItemDesc)component.Tag).ContentData;
 			}
 			set
 			{
@@ -252,7 +252,7 @@ namespace BraneTia
 		{
 			get
 			{
-				return (string)((ItemDesc)component.Tag).ContentData;
+				return ((ItemDesc)component.Tag).ContentData;
 
 			}
 			set

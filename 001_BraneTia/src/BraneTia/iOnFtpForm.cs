@@ -218,8 +218,7 @@ namespace BraneTia
 
             foreach (FtpFile file in ftpSession.CurrentDirectory.Files)
             {
-                string fn = file.Name;
-                item = new ListViewItem(new string[] { fn, file.Size.ToString() }, 1);
+                item = new ListViewItem(new string[] { file.Name, file.Size.ToString() }, 1);
                 item.Tag = file;
                 listViewRemote.Items.Add(item);
             }
@@ -267,13 +266,12 @@ namespace BraneTia
 
                 // With nothing selected, SelectedItems[0] throws. The general catch below turns
                 // that into a message box.
-                object obj = (object)listViewRemote.SelectedItems[0].Tag;
+                object obj = listViewRemote.SelectedItems[0].Tag;
                 // This is an exact type test, so folder rows are skipped and only files start a
                 // download.
                 if (obj.GetType() == typeof(FtpFile))
                 {
-                    FtpDirectory currentDir = ftpSession.CurrentDirectory;
-                    currentDir.BeginGetFile(((FtpFile)obj).Name, new FtpFileEventHandler(Callback));
+                    ftpSession.CurrentDirectory.BeginGetFile(((FtpFile)obj).Name, new FtpFileEventHandler(Callback));
                 }
 
 
@@ -298,7 +296,7 @@ namespace BraneTia
             transferProgressBar.Value = 0;
             try
             {
-                object obj = (object)listViewLocal.SelectedItems[0].Tag;
+                object obj = listViewLocal.SelectedItems[0].Tag;
 
                 // Only file rows have a null Tag. Folder and ".." rows hold paths and are not
                 // uploaded.
@@ -389,7 +387,7 @@ namespace BraneTia
                 return;
             try
             {
-                object obj = (object)listViewRemote.SelectedItems[0].Tag;
+                object obj = listViewRemote.SelectedItems[0].Tag;
 
                 // The ".." row has no Tag and is not deleted.
                 if (obj != null && obj.GetType() == typeof(FtpFile))
@@ -441,7 +439,7 @@ namespace BraneTia
                 NewFileNameForm newFileForm = new NewFileNameForm();
                 if (newFileForm.ShowDialog() != DialogResult.OK)
                     return;
-                object obj = (object)listViewRemote.SelectedItems[0].Tag;
+                object obj = listViewRemote.SelectedItems[0].Tag;
                 // The ".." row has no Tag and is not renamed.
                 if (obj != null)
                 {
