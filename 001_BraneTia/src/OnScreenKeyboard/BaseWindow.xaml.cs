@@ -244,10 +244,9 @@ namespace OnScreenKeyboard
             if (sender is IToggleKeyValueProperty)
             {
                 var element = sender as IToggleKeyValueProperty;       
-                // A full press and release (2 is KEYEVENTF_KEYUP) toggles the system Caps Lock to
-                // match the cap.
+                // A full press and release toggles the system Caps Lock to match the cap.
                 keybd_event(element.KeyCode,0,0,0);              
-                keybd_event(element.KeyCode, 0, 2, 0);
+                keybd_event(element.KeyCode, 0, KEYEVENTF_KEYUP, 0);
             }
         }
 
