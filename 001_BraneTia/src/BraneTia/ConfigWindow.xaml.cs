@@ -387,10 +387,10 @@ namespace BraneTia
 							// every resource of a plugin is added or none is.
 							if (pPlgInfo.MediaType == WMENC_SOURCE_TYPE.WMENC_AUDIO)
 							{
-								ComboBoxItem qq = new ComboBoxItem();
-								qq.Content = pPlgInfo.Item(j);
+								ComboBoxItem deviceItem = new ComboBoxItem();
+								deviceItem.Content = pPlgInfo.Item(j);
 
-								items.Add(qq);
+								items.Add(deviceItem);
 							}
 						}
 					}

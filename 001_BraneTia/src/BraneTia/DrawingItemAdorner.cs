@@ -573,10 +573,10 @@ namespace BraneTia
            
             else if (AdornedItem is System.Windows.Controls.DocumentViewer || AdornedItem is VideoCapureUC)
             {
-                System.Windows.Controls.Button btnShowGown = this.Template.FindName("btnDirectEvent", this) as System.Windows.Controls.Button;
-                btnShowGown.Visibility = System.Windows.Visibility.Visible;
-                btnShowGown = this.Template.FindName("btnVideoCapture", this) as System.Windows.Controls.Button;
-                btnShowGown.Visibility = System.Windows.Visibility.Visible;
+                System.Windows.Controls.Button btn = this.Template.FindName("btnDirectEvent", this) as System.Windows.Controls.Button;
+                btn.Visibility = System.Windows.Visibility.Visible;
+                btn = this.Template.FindName("btnVideoCapture", this) as System.Windows.Controls.Button;
+                btn.Visibility = System.Windows.Visibility.Visible;
             }
             
 

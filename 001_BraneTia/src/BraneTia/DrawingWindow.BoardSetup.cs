@@ -24,7 +24,7 @@ namespace BraneTia
     public partial class DrawingWindow : Window
     {
         #region 기본 Mybooard Event처리 Methods..
-        #region BraneTia08 : DrawingItem event 처리
+        #region DrawingItem event 처리
         void item_ControlCmd(DesignerItem sender, string cmd, string arg)
         {
             switch (cmd)
@@ -142,7 +142,7 @@ namespace BraneTia
             if (!this.canvas.IsModified)
                 this.canvas.IsModified = true;
         }
-        #endregion BraneTia08 : DrawingItem event 처리
+        #endregion DrawingItem event 처리
 
         public void DiagramDesigner_Loaded(object sender, RoutedEventArgs args)
         {
@@ -761,22 +761,22 @@ namespace BraneTia
 
         private void onMouseClick(object sender, RoutedEventArgs e)
         {
-            System.Windows.Controls.Button percent = (System.Windows.Controls.Button)sender;
+            System.Windows.Controls.Button tabButton = (System.Windows.Controls.Button)sender;
 
-            Storyboard sbPercent;
+            Storyboard sbMenu;
             if (TabExpanded == true)
             {
-                sbPercent = this.FindResource("sbMenuHide1") as Storyboard;
-                percent.Content = ">";
+                sbMenu = this.FindResource("sbMenuHide1") as Storyboard;
+                tabButton.Content = ">";
             }
             else
             {
-                sbPercent = this.FindResource("sbMenuShow") as Storyboard;
-                percent.Content = "<";
+                sbMenu = this.FindResource("sbMenuShow") as Storyboard;
+                tabButton.Content = "<";
             }
 
             this.TabExpanded = !this.TabExpanded;
-            sbPercent.Begin();
+            sbMenu.Begin();
         }
 
         private bool IsPropTabExpanded
@@ -787,18 +787,18 @@ namespace BraneTia
 
         private void onPropTabMouseClick(object sender, RoutedEventArgs e)
         {
-            Storyboard sbPercent;
+            Storyboard sbProp;
             if (this.IsPropTabExpanded == true)
             {
-                sbPercent = this.FindResource("sbPropHide") as Storyboard;
+                sbProp = this.FindResource("sbPropHide") as Storyboard;
             }
             else
             {
-                sbPercent = this.FindResource("sbPropShow") as Storyboard;
+                sbProp = this.FindResource("sbPropShow") as Storyboard;
             }
 
             this.IsPropTabExpanded = !this.IsPropTabExpanded;
-            sbPercent.Begin();
+            sbProp.Begin();
         }
 
         #region Zoom In/Out with mouse-down state

@@ -94,8 +94,8 @@ namespace BraneTia
                     FrameworkElement adornedItem = adorner.AdornedItem as FrameworkElement;
                     // Round-tripping through XAML yields a new element tree, but event handlers
                     // and non-serializable state are not carried over.
-                    string strFwWorS = XamlWriter.Save(adornedItem);
-                    FrameworkElement newFE = (FrameworkElement)XamlReader.Parse(strFwWorS);
+                    string itemXaml = XamlWriter.Save(adornedItem);
+                    FrameworkElement newFE = (FrameworkElement)XamlReader.Parse(itemXaml);
                     ((ItemDesc)newFE.Tag).SetTarget(newFE);
 
                     this.curDcan.Children.Add(newFE);
@@ -655,7 +655,7 @@ namespace BraneTia
             this.tbarMain.IsEnabled = false;
         }
 
-        private void curDcan_MouseMove(object sender, System.Windows.Input.MouseEventArgs e)
+        private void LayoutRoot_MouseMove(object sender, System.Windows.Input.MouseEventArgs e)
         {
             // Panning by right-drag works only between a right button press, which records the
             // start point and scroll offset, and its release, which clears them.
@@ -830,11 +830,8 @@ namespace BraneTia
                                                     + "_"
                                                     + System.DateTime.Now.TimeOfDay.TotalMilliseconds.ToString() + ".jpg";
 
-            // The variable names are crossed: actualHeight holds ActualWidth and actualWidth holds
-            // ActualHeight, and the bitmap constructor takes pixel width first, so the rendered
-            // size follows the element's width by height.
-            double actualHeight = target.ActualWidth;
-            double actualWidth = target.ActualHeight;
+            double actualWidth = target.ActualWidth;
+            double actualHeight = target.ActualHeight;
             // With both factors at 1, scale is 1 and the bitmap size equals the element's layout
             // size, e.g. a 640 by 480 element gives a 640 by 480 bitmap.
             double dpiX = 1;
@@ -843,8 +840,8 @@ namespace BraneTia
             // RenderTargetBitmap treats a DPI of 0 as the default 96, so one device-independent
             // unit maps to one pixel here.
             RenderTargetBitmap renderTargetBitmap =
-              new RenderTargetBitmap((int)(actualHeight * scale),
-                                     (int)(actualWidth * scale),
+              new RenderTargetBitmap((int)(actualWidth * scale),
+                                     (int)(actualHeight * scale),
                                      0,0, System.Windows.Media.PixelFormats.Pbgra32);
             // Render draws the element with its current visual state, so it has to be laid out; an
             // element with zero ActualWidth or ActualHeight gives a zero-sized bitmap.

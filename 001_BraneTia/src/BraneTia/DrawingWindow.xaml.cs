@@ -192,7 +192,7 @@ namespace BraneTia
             pageExplorer.Closed += new EventHandler(pageExplorer_Closed);
 
             this.SizeChanged += new SizeChangedEventHandler(DrawingWindow_SizeChanged);
-            this.LayoutRoot.MouseMove += new MouseEventHandler(curDcan_MouseMove);
+            this.LayoutRoot.MouseMove += new MouseEventHandler(LayoutRoot_MouseMove);
 
             // The Export menu's other formats; the view holds JPEG, XPS and Printer only.
             string[] exportHeaders = { "PNG images", "GIF images", "BMP images", "TIFF images", "PDF document" };
