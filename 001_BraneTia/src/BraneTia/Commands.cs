@@ -64,8 +64,7 @@ namespace BraneTia
 		public static readonly RoutedUICommand DirectEventUnsetCmd = new RoutedUICommand();
 
 		/// <summary>
-		/// Works with the recording settings (resolution, codec, frame rate, audio device) kept in
-		/// AppConfig by the settings window.
+		/// Saves a still of the selected video capture item as a JPEG and puts it on the board.
 		/// </summary>
 		public static readonly RoutedUICommand VideoCaptureCmd = new RoutedUICommand();
 		#endregion

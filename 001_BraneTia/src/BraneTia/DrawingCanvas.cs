@@ -37,9 +37,9 @@ namespace BraneTia
         private int mCurrentTouchPoint;
 
         /// <summary>
-        /// Both recognition timers are restarted on every collected stroke and fire once, one
-        /// second after the last stroke. That lets a teacher write several strokes before shape or
-        /// text recognition runs.
+        /// The recognition timer of the current pen (shape or text) is restarted on every collected
+        /// stroke and fires once, one second after the last stroke. That lets a teacher write
+        /// several strokes before shape or text recognition runs.
         /// </summary>
         DispatcherTimer shapePenTimer = new DispatcherTimer();
         DispatcherTimer textPenTimer = new DispatcherTimer();
@@ -587,8 +587,7 @@ namespace BraneTia
 
             ((TranslateTransform)t.Children[2]).X = position.X;
             ((TranslateTransform)t.Children[2]).Y = position.Y;
-            // The fixed 200 by 200 size is set after the transforms, so the center origin at (0.5,
-            // 0.5) applies to this size.
+            // Dropped files always get a fixed 200 by 200 size.
             got.Width = 200;
             got.Height = 200;
 
@@ -1466,8 +1465,8 @@ namespace BraneTia
         /// <summary>
         /// A replaced stroke is reported to the base class in place of the original stroke.
         /// Collected strokes are gathered for recognition, and the shape or text timer is
-        /// restarted. Handled is always set, so the event for the original stroke is never raised
-        /// to listeners.
+        /// restarted. The base class never gets the original stroke, so no StrokeCollected event is
+        /// raised for it.
         /// </summary>
         protected override void OnStrokeCollected(InkCanvasStrokeCollectedEventArgs e)
         {

@@ -885,7 +885,7 @@ namespace BraneTia
         }
 
         /// <summary>
-        /// This is the union of translation offset and rendered size over SelectedItems, with
+        /// This is the union of translation offset and rendered size over the given adorners, with
         /// rotation and scale ignored. An empty list gives Rect.Empty.
         /// </summary>
         public static Rect GetBounds(List<FrameworkElement> adorners)

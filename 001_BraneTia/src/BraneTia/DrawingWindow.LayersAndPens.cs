@@ -70,7 +70,7 @@ namespace BraneTia
         /// </summary>
         private void rndMoveRightMousePress(object sender, MouseButtonEventArgs e)
         {
-            // expand canvas to the left
+            // expand canvas to the right
             this.moveDx = -3;
             this.moveDy = 0;
             ExtendCanvas(this.moveDx, this.moveDy);
@@ -159,7 +159,7 @@ namespace BraneTia
 
         private void rndMoveLeftMousePress(object sender, MouseButtonEventArgs e)
         {
-            // expand canvas to the right
+            // expand canvas to the left
             this.moveDx = 3;
             this.moveDy = 0;
             ExtendCanvas(this.moveDx, this.moveDy);
@@ -186,7 +186,7 @@ namespace BraneTia
 
         private void rndMoveUpMousePress(object sender, MouseButtonEventArgs e)
         {
-            // expand canvas downwards
+            // expand canvas upwards
             this.moveDx = 0;
             this.moveDy = 3;
             ExtendCanvas(this.moveDx, this.moveDy);
@@ -209,7 +209,7 @@ namespace BraneTia
 
         private void rndMoveDownMousePress(object sender, MouseButtonEventArgs e)
         {
-            // expand canvas upwards
+            // expand canvas downwards
             this.moveDx = 0;
             this.moveDy = -3;
             ExtendCanvas(this.moveDx, this.moveDy);
@@ -256,7 +256,7 @@ namespace BraneTia
                 Canvas.SetTop((DesignerItem)dCanvas.Parent, top);
                 Canvas.SetLeft((DesignerItem)dCanvas.Parent, left);
                 ((DesignerItem)dCanvas.Parent).TransparentMode = true;    // init value
-                dCanvas.BoardIndex = 1;          // Initially NOT transparent
+                dCanvas.BoardIndex = 1;
 
                 // The layer records its button's position in wpSubBoards. The button keeps the
                 // layer in Tag, so the next click takes the toggle branch.

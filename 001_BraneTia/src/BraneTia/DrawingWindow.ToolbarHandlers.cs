@@ -59,8 +59,8 @@ namespace BraneTia
 
 		/// <summary>
 		/// Moves only while the bar is floating. Each drag delta rewrites the position to the
-		/// registry. The bar docks its sub-panels to the side away from the nearer screen edge:
-		/// Right when the left edge is in the left half, Left otherwise.
+		/// registry. The button that brings the bar back (popupPositionAt) goes to the screen edge
+		/// away from the bar: Right when the bar's left edge is in the left half, Left otherwise.
 		/// </summary>
 		private void floatMoveThumb_DragDelta(object sender, DragDeltaEventArgs e)
 		{

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 namespace BraneTia
 {
     /// <summary>
-    /// SizeChrome class의 default style key에 SizeChrome.xaml에서 정의된 스타일 key로 생성
+    /// SizeChrome class의 default style key에 Themes/Generic.xaml에서 정의된 스타일 key로 생성
     /// </summary>
     public class SizeChrome : Control
     {
