@@ -84,8 +84,7 @@ namespace ToolbarControlLibrary
         private void colorSel_ColorChanged(object sender, ColorChangedEventArgs e)
         {
             pathSample.Stroke = new SolidColorBrush(e.Color);
-            // A separate brush from the preview's, so the target and the sample never share one
-            // brush instance.
+            // The target gets a brush of its own, not the preview's.
             if (TargetPath != null) TargetPath.Stroke = new SolidColorBrush(e.Color);
 
         }
