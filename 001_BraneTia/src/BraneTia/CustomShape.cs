@@ -56,12 +56,12 @@ namespace BraneTia
         /// <summary>
         /// A new brush for each stroke, so setting its color below affects only this stroke.
         /// </summary>
-        SolidColorBrush myImageBrush = PressureRenderer.CreatePressureBrush();
+        SolidColorBrush strokeBrush = PressureRenderer.CreatePressureBrush();
         public PressureStroke(StylusPointCollection points, Color c, double width)
             : base(points)
         {
             this.MyBrushType = MyBrushTypes.PressureBrush;
-            myImageBrush.Color = c;
+            strokeBrush.Color = c;
             this.DrawingAttributes.Width = width;
             this.DrawingAttributes.Color = c;
         }
@@ -105,7 +105,7 @@ namespace BraneTia
 
                     // Round caps and joins hide the seams where segments of different thickness
                     // meet.
-                    Pen pen = new Pen(myImageBrush, radius);
+                    Pen pen = new Pen(strokeBrush, radius);
                     pen.StartLineCap = PenLineCap.Round;
                     pen.EndLineCap = PenLineCap.Round;
                     pen.LineJoin = PenLineJoin.Round;
@@ -394,13 +394,13 @@ namespace BraneTia
     /// </summary>
     public class DottedStroke : CustomStroke
     {
-        SolidColorBrush myImageBrush = DottedLineRenderer.CreateBrush();
+        SolidColorBrush strokeBrush = DottedLineRenderer.CreateBrush();
         private double lineWidth = 2.0;
         public DottedStroke(StylusPointCollection points, Color c, double width)
             : base(points)
         {
             this.MyBrushType = MyBrushTypes.DottedLineBrush;
-            myImageBrush.Color = c;
+            strokeBrush.Color = c;
             lineWidth = width;
             this.DrawingAttributes.Color = c;
             this.DrawingAttributes.Width = lineWidth;
@@ -410,7 +410,7 @@ namespace BraneTia
         {
             System.Windows.Point prevPoint = new Point(Double.NegativeInfinity, Double.NegativeInfinity);
 
-            Pen pen = new Pen(myImageBrush, lineWidth);
+            Pen pen = new Pen(strokeBrush, lineWidth);
             // Dot dashes have zero length, so the round dash cap is what makes each dot visible.
             pen.DashStyle = DashStyles.Dot;
             pen.DashCap = PenLineCap.Round;
@@ -487,13 +487,13 @@ namespace BraneTia
     /// </summary>
     public class DashedStroke : CustomStroke
     {
-        SolidColorBrush myImageBrush = DashedLineRenderer.CreateBrush();
+        SolidColorBrush strokeBrush = DashedLineRenderer.CreateBrush();
         private double lineWidth = 2.0;
         public DashedStroke(StylusPointCollection points, Color c, double width)
             : base(points)
         {
             this.MyBrushType = MyBrushTypes.DashedLineBrush;
-            myImageBrush.Color = c;
+            strokeBrush.Color = c;
             lineWidth = width;
             this.DrawingAttributes.Color = c;
             this.DrawingAttributes.Width = lineWidth;
@@ -503,7 +503,7 @@ namespace BraneTia
         {
             System.Windows.Point prevPoint = new Point(Double.NegativeInfinity, Double.NegativeInfinity);
 
-            Pen pen = new Pen(myImageBrush, lineWidth);
+            Pen pen = new Pen(strokeBrush, lineWidth);
             pen.DashStyle = DashStyles.Dash;
             // Flat caps keep each dash at its pattern length: with width 4, dashes and gaps are
             // both 8 units.
@@ -581,7 +581,7 @@ namespace BraneTia
     public class AirBrushStroke : CustomStroke
     {
         Stroke mCurStroke;
-        SolidColorBrush myImageBrush = PressureRenderer.CreatePressureBrush();
+        SolidColorBrush strokeBrush = PressureRenderer.CreatePressureBrush();
         public AirBrushStroke(StylusPointCollection points, Stroke customStoke)
             : base(points)
         {
